@@ -1,0 +1,78 @@
+using UnityEngine;
+
+using UnityEngine.UI;
+
+/// <summary>
+/// Singleton that fills the prize-winner list rows from ContentManager.instance.redeemersHelper.
+/// </summary>
+public class SpecialMenuWinnersManager : MonoBehaviour {
+    
+    public static SpecialMenuWinnersManager instance;
+
+    public SpecialMenuWinnersItem[] itemHelper;
+    public UIPanel uiPanel;
+    
+    // Use this for initialization
+    void Awake() {
+        
+        // A second copy destroys its own GameObject so instance always points at the first one
+        // that woke.
+        if(instance != null && instance != this) {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        
+    }
+    
+    // Use this for initialization
+    void Start () {
+    }
+    
+    // Update is called once per frame
+    void Update () {
+    }
+    
+    /// <summary>
+    /// Fills one row from redeemersHelper[index]; an index outside the list or a null row is
+    /// ignored and leaves the row as it was.
+    /// </summary>
+    public void UpdateItem(SpecialMenuWinnersItem theItem, int index) {
+
+        if(index < 0 || 
+            index >= ContentManager.instance.redeemersHelper.Count ||
+            theItem == null) {
+            return;
+        }
+
+        HeaderBannerContent currworldRankerContent = ContentManager.instance.redeemersHelper[index];
+
+        MiscHelper.instance.ChangeText(theItem.textTitle, currworldRankerContent.title);
+        MiscHelper.instance.ChangeText(theItem.textBody, currworldRankerContent.body);
+        MiscHelper.instance.ChangeText(theItem.textAction, currworldRankerContent.actionName);
+        // The shown rank is one-based, so index 0 displays "1".
+        MiscHelper.instance.ChangeText(theItem.textNumber, (index + 1).ToString());
+
+        // The sponsored tag shows only when the entry's webUrl equals the native ad's indication
+        // link, and that case also reports an impression.
+        theItem.textSponsored.gameObject.SetActive(string.Compare(currworldRankerContent.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
+        if(theItem.textSponsored.gameObject.activeSelf) {
+            FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal();
+        }
+
+        // Without a logo URL the texture is cleared so a recycled row does not keep the previous
+        // entry's logo.
+        if(!string.IsNullOrEmpty(currworldRankerContent.logoImageUrl)) {
+            theItem.logoCoroutine = 
+                StartCoroutine(ImageManager.instance.LoadAndCacheImage(
+                    currworldRankerContent.logoImageUrl,
+                    theItem.textureLogo,
+                    string.Empty,
+                    0,
+                    true));
+        }
+        else {
+            theItem.textureLogo.mainTexture = null;
+        }
+    }
+}

@@ -1121,7 +1121,7 @@ public class ContentManager : MonoBehaviour
 	/// padded with placeholders up to maxRedeemers. An entry whose webUrl matches the native-ad
 	/// link is kept and put back at the front, so the list can hold maxRedeemers + 1 items.
 	/// </summary>
-	public void UpdateRedeemersList(SimpleJSON.JSONArray theArrayList)
+	public void UpdateRedeemersList(SimpleJSON.JSONArray theArrayList = null)
 	{
 		// The matching entry is taken before the list is cleared, because Clear would otherwise
 		// drop it.

@@ -5,6 +5,12 @@ public enum FREEBIES_TYPE
     ENERGY,
     COIN_DROP,
     REWARD,
+    FT_WATCH_AD,
+    FT_RATE,
+    FT_FACEBOOK,
+    FT_INSTAGRAM,
+    FT_TWITTER,
+    FT_YOUTUBE,
 }
 /// <summary>
 /// A freebie grant; the constructor's parameter order differs from field order, so callers must

@@ -134,7 +134,7 @@ public class ImageManager : MonoBehaviour {
 	/// persistentDataPath. Two URLs with the same file name overwrite each other's cache entry.
 	/// With doLoop true, a failing URL is retried indefinitely.
 	/// </summary>
-	public IEnumerator LoadAndCacheImage(string imageUrl, UITexture texture, string theType, int theIndex, bool doLoop = true)
+	public IEnumerator LoadAndCacheImage(string imageUrl, UITexture texture, string theType = "", int theIndex = 0, bool doLoop = true)
 	{
 		Texture2D offerTexture = null;
 		texture.mainTexture = null;
@@ -162,7 +162,7 @@ public class ImageManager : MonoBehaviour {
 		yield return 0;
 	}
 
-	public IEnumerator LoadCachedImage(string imageUrl, UITexture texture, string theType, int theIndex, bool doLoop = true)
+	public IEnumerator LoadCachedImage(string imageUrl, UITexture texture, string theType = "", int theIndex = 0, bool doLoop = true)
 	{
 		Texture2D offerTexture = null;
 		texture.mainTexture = null;

@@ -1,0 +1,74 @@
+// Test helper: the server stand-in hosted in-process on a free loopback port, the game pointed at it as its
+// HTTP proxy, a fresh save folder, and the example's scene and driver. The engine is one global state, so
+// tests run one at a time.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	public sealed class App : IDisposable
+	{
+		readonly WebApplication server;
+		readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		public readonly Example.Driver driver = new Example.Driver();
+		public string screen;
+
+		public App(bool withServer = true)
+		{
+			int port = FreePort();
+			if (withServer)
+			{
+				server = Server.ServerHost.Build(new[] { "--urls", "http://127.0.0.1:" + port });
+				server.StartAsync().GetAwaiter().GetResult();
+			}
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+			Start();
+		}
+
+		/// <summary>Starts the app (again, as after closing it), keeping the server and the save folder.</summary>
+		public void Start()
+		{
+			Engine.Reset();
+			Example.Scene.Build();
+			screen = driver.Execute("show");
+		}
+
+		public string Do(params string[] commands)
+		{
+			foreach (string command in commands) screen = driver.Execute(command);
+			return screen;
+		}
+
+		/// <summary>The text of the first screen line whose path ends with the given suffix, or null.</summary>
+		public string Label(string pathSuffix)
+		{
+			string line = screen.Split('\n').FirstOrDefault(l => l.Contains(": ") && l.Substring(0, l.IndexOf(": ")).EndsWith(pathSuffix));
+			return line?.Substring(line.IndexOf(": ") + 2);
+		}
+
+		static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		public void Dispose()
+		{
+			Engine.Reset();
+			if (server != null) server.StopAsync().GetAwaiter().GetResult();
+			if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+		}
+	}
+}

@@ -226,7 +226,7 @@ public class AccountMenuManager : MonoBehaviour {
                 MiscHelper.instance.ChangeText (mqi.textName, ContentManager.instance.personalQuestionList[i].datePosted);
                 
                 string replyText = string.Empty;
-                int replyN = ContentManager.instance.questionList[i].numReplies;
+                int replyN = ContentManager.instance.personalQuestionList[i].numReplies;
                 replyText = replyN + " Jawaban";
                 
                 MiscHelper.instance.ChangeText (mqi.textReply, replyText);

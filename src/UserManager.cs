@@ -350,7 +350,8 @@ public class UserManager : MonoBehaviour {
 				referralName = tempReferralName;
 				totalReferred = tempTotalReferred;
 				totalReferredToRedeem = tempTotalReferredToRedeem;
-				entryLimitPerPage = tempIsEnglish;
+				entryLimitPerPage = tempEntryLimitPerPage;
+				isEnglish = tempIsEnglish;
 
 				if(GlobalManager.instance.IsDebuggedOnPc()){
 					fullName = "Test User";

@@ -297,10 +297,13 @@ public class Events
 
 	void ProfileData()
 	{
-		User u = NeedUser();
-		answer["profile"] = state.Profile(u);
+		User u = state.UserById(S("user_id"));
+		if (u != null)
+		{
+			answer["profile"] = state.Profile(u);
+			answer["history_list"] = state.History(u);
+		}
 		answer["wheel_numbers"] = State.Flat(seed.WheelNumbers.Cast<object>().ToArray());
-		answer["history_list"] = state.History(u);
 		string[] types = ["ads", "rate", "facebook", "instagram", "twitter", "youtube"];
 		JsonArray freebies = new JsonArray();
 		foreach (Freebie f in seed.Freebies)
@@ -313,8 +316,8 @@ public class Events
 	}
 
 	/// <summary>
-	/// (0,0): a spin paid with spin cost coins. (0,1): the spin whose video could not be shown, paid, and the count of
-	/// spins without video restarts. (1,0): a watched video; if it stood in for a spin (the user's spin count reached the
+	/// (0,0): a spin paid with spin cost coins. (0,1): the spin whose video could not be shown, paid; it still counts as one
+	/// without video, so its answer tells the game that the video is still to come. (1,0): a watched video; if it stood in for a spin (the user's spin count reached the
 	/// maximum, as ExchangePulsaManager.ClickSpin decides) the spin is free, otherwise the video pays the watch-ad coins
 	/// and target is -1. A spin adds the prize of a random wheel slot to the points and returns that slot as target.
 	/// </summary>
@@ -336,7 +339,7 @@ public class Events
 				if (u.Coins < seed.SpinCost) { throw new Fail("Anda tidak memiliki koin yang cukup untuk mendapatkan pulsa (" + seed.SpinCost + " koin)!"); }
 				u.Coins -= seed.SpinCost;
 			}
-			u.NumSpin = watchedAd || noVideo ? 0 : u.NumSpin + 1;
+			u.NumSpin = watchedAd ? 0 : u.NumSpin + 1;
 			int target = seed.WheelNumbers.Count > 0 ? state.random.Next(seed.WheelNumbers.Count) : 0;
 			int prize = seed.WheelNumbers.Count > 0 ? seed.WheelNumbers[target] : 0;
 			u.Points += prize;

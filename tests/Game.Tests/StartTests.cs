@@ -9,6 +9,7 @@ namespace Game.Tests
 		{
 			using (App app = new App())
 			{
+				app.Do("key Escape");
 				Assert.Contains("tableMainMenu/MainMenuQuestion(Clone)/textTitle: Siapa juara Liga Inggris musim ini?", app.screen);
 				Assert.Contains("tableMainMenu/MainMenuQuestion(Clone)/textTitle: Berapa gol Indonesia di laga berikutnya?", app.screen);
 				Assert.Equal("Halaman 1 / 3", app.Label("goMainMenu/textPage"));
@@ -28,7 +29,7 @@ namespace Game.Tests
 		{
 			using (App app = new App())
 			{
-				app.Do("key Escape", "tap PopUpManager.SelectYes");
+				app.Do("key Escape", "key Escape", "tap PopUpManager.SelectYes");
 				Assert.Contains("quit", app.screen.Split('\n'));
 			}
 		}

@@ -111,9 +111,7 @@ public class AdWrapperManager : MonoBehaviour {
 		// content.
 		if (ContentManager.instance.redeemersHelper.Count > 0)
 		{
-			// The lookup matches on linkNativeIndication, but the new content carries the ad's
-			// click URL as webUrl, so this only finds an entry whose webUrl equals the marker
-			// exactly.
+			// The native ad's click URL is the marker, so this finds the native entry added before.
 			HeaderBannerContent tempContent = ContentManager.instance.redeemersHelper.Find(x => string.Compare(x.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
 			
 			if(tempContent == null){

@@ -1076,6 +1076,7 @@ public class ContentManager : MonoBehaviour
 				}
 
 				ContentManager.instance.Save();
+				HomeManager.instance.InitializeQuestionMenuLevel(theTypeId, theLevelNumber);
 			
 			}
 		}

@@ -249,9 +249,9 @@ public class FBAudienceNetwork : MonoBehaviour {
 			Debug.Log("========= Native ad loaded.");
 			this.isNativeLoaded = true;
 
-			// The click URL is left empty; the marker-based routing in HeaderBannerItem handles
-			// native clicks.
-			AdHelper theAd = new AdHelper(nativeAd.IconImageURL, nativeAd.CoverImageURL, string.Empty, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
+			// The click URL is the marker, so the lists and HeaderBannerItem route native clicks
+			// through the SDK.
+			AdHelper theAd = new AdHelper(nativeAd.IconImageURL, nativeAd.CoverImageURL, linkNativeIndication, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
 
 			AdWrapperManager.instance.AddNewNativeAd(theAd);
 

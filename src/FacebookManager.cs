@@ -114,6 +114,7 @@ public class FacebookManager : MonoBehaviour
         permissions.Add("email");
         permissions.Add("user_friends");
         permissions.Add("user_birthday");
+        isLogginIn = true;
         FB.LogInWithReadPermissions(permissions, FbLoginCallback);
     }
 
@@ -250,7 +251,9 @@ public class FacebookManager : MonoBehaviour
             return;
         }
 
-        Dictionary<string, string> scoreData;
+        Dictionary<string, string> scoreData = new Dictionary<string, string>();
+        scoreData.Add("score", val.ToString());
+        FB.API("/me/scores", HttpMethod.POST, ScoresPostedToFacebook, scoreData);
     }
     
     public void GetScoresFromFacebook()

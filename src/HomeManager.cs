@@ -535,6 +535,27 @@ public class HomeManager : MonoBehaviour {
     // Initialize Question Menu
     // --------------------------   
 
+    /// <summary>
+    /// One row per saved problem of the level; a row opens that problem's details.
+    /// </summary>
+    public void InitializeQuestionMenuLevel(int theTypeId, int theLevelNumber)
+    {
+        RemoveActiveQuestionGameObject();
+
+        ContentHelper tempContent = ContentManager.instance.GetContentHelper(ContentManager.instance.categoryList.Find(x => x.typeId == theTypeId), theLevelNumber);
+        for (int i = 0; i < tempContent.contentDetails.Count; i++)
+        {
+            GameObject tempObject = MenuManager.instance.CreateNewObject(prefabQuestionMenu, tableQuestionMenu.transform);
+            listActiveQuestionObject.Add(tempObject);
+            QuestionMenuItemHelper tempHelper = tempObject.GetComponent<QuestionMenuItemHelper>();
+            tempHelper.typeId = theTypeId;
+            tempHelper.levelNumber = theLevelNumber;
+            tempHelper.problemNumber = tempContent.contentDetails[i].problemNumber;
+        }
+
+        UpdatePositionQuestionMenu();
+    }
+
     public void InitializeQuestionMenu()
     {
         if (ContentManager.instance == null)

@@ -65,6 +65,11 @@ public class ImageManager : MonoBehaviour {
 	}
 
 	void SelectImageComplete(string path) {
+		if (MenuManager.instance.currentSubMenu == SUB_MENU_LIST.SML_ACCOUNT) {
+			StartCoroutine (LoadLocalImage (path, AccountMenuManager.instance.textureProfilePic));
+		} else if (MenuManager.instance.currentSubMenu == SUB_MENU_LIST.SML_PROFILE) {
+			StartCoroutine (LoadLocalImage (path, ProfileMenuManager.instance.textureProfilePic));
+		}
 	}
 
 	void SelectImageFailed(string message) {

@@ -38,6 +38,23 @@ public class MenuManager : MonoBehaviour {
         listExtraObject = new List<GameObject>();
     }
 
+    /// <summary>
+    /// Back from the page a freebie or a shared question opened: its reward is asked for once.
+    /// </summary>
+    void OnApplicationFocus(bool theHasFocus) {
+        if(!theHasFocus) {
+            return;
+        }
+        if(isRedeemingFreebies != 0) {
+            ServerManager.instance.DBRedeemFreebies(UserManager.instance.userId, isRedeemingFreebies.ToString());
+            isRedeemingFreebies = 0;
+        }
+        if(isSharingQuestion != 0) {
+            ServerManager.instance.DBShareQuestion(UserManager.instance.userId, isSharingQuestion.ToString());
+            isSharingQuestion = 0;
+        }
+    }
+
     public GameObject CreateNewObject(GameObject thePrefab, Transform theParent) {
         return Instantiate(thePrefab, theParent);
     }

@@ -49,6 +49,7 @@ public class NewAnswerManager : MonoBehaviour
             PopUpManager.instance.UpdatePopUpMessage("ERROR", "Jawaban terlalu pendek!", string.Empty);
             return;
         }
+        ServerManager.instance.DBAddNewAnswerText(UserManager.instance.userId, ContentManager.instance.activeQuestion.questionId, uiInput.value);
     }
     
     /// <summary>

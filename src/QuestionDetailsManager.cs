@@ -219,7 +219,7 @@ public class QuestionDetailsManager : MonoBehaviour
 					string answer_hint2 = MiscHelper.instance.GetStringFromDatabase(problemListArray [i].Value);
 
 					SpecialContentDetails specialContentDetails = 
-						new SpecialContentDetails (answer_hint1, answer_hint2, int.Parse(total_answered), int.Parse(user_points));
+						new SpecialContentDetails (answer_hint1, answer_hint2, int.Parse(user_points), int.Parse(total_answered));
 					specialContentDetails.isLoaded = true;
 					contentDetail.AddSpecialDetails (specialContentDetails);
 					ContentManager.instance.Save ();

@@ -239,6 +239,9 @@ public class ServerManager : MonoBehaviour {
 			ShowPopUp("INFO", theNode["message"].Value, "addquestion");
 			DBGetQuestionData(UserManager.instance.userId, 0, UserManager.instance.currentLatitude, UserManager.instance.currentLongitude);
 			break;
+		case ConstCommunication.VARIABLE_REQUEST_ADD_NEW_ANSWER_TEXT:
+			ShowPopUp("INFO", theNode["message"].Value, "addanswer");
+			break;
 		case ConstCommunication.VARIABLE_REQUEST_GET_ACCOUNT_DATA:
 			UpdateQuestionList(theNode, true);
 			tempContent.UpdateAchievementList(theNode["achievement_list"]);
@@ -251,15 +254,18 @@ public class ServerManager : MonoBehaviour {
 			tempContent.UpdateHistoryList(theNode["history_list"].AsArray);
 			break;
 		case ConstCommunication.VARIABLE_REQUEST_EXCHANGE_COINS:
-			// Every call form follows the video or has none ((0,0) ClickSpin below the limit, (0,1) no video ready, (1,0) VideoIsCompleted), so spin now; targetNumber would only serve a video still to come.
 			int tempTarget = theNode["target"] == null ? -1 : theNode["target"].AsInt;
 			bool tempIsSpinning = tempTarget != -1 && SpinWheel.instance != null && !SpinWheel.instance.wheelIsSpinning;
 			UserManager.instance.updatePointAfterSpinning = tempIsSpinning;
 			UpdateProfile(theNode);
-			if(tempIsSpinning) {
-				SpinWheel.instance.SpinTheWheel(tempTarget);
-			} else {
+			if(!tempIsSpinning) {
 				ShowPopUp("INFO", theNode["message"].Value);
+			} else if(UserManager.instance.numSpinWithoutVideo >= GlobalManager.instance.maxNumSpinWithoutVideo) {
+				// A video is still to come for this spin: AdWrapperManager turns the wheel to targetNumber after it, or at once if none is ready.
+				SpinWheel.instance.targetNumber = tempTarget;
+				AdWrapperManager.instance.ShowRewardedAd();
+			} else {
+				SpinWheel.instance.SpinTheWheel(tempTarget);
 			}
 			break;
 		case ConstCommunication.VARIABLE_REQUEST_REDEEM_PULSA:
@@ -371,6 +377,10 @@ public class ServerManager : MonoBehaviour {
 		            "lat", theLatitude, "lon", theLongitude);
 	}
 
+	public void DBAddNewAnswerText (string theUserId, string theQuestionId, string theAnswer) {
+		SendRequest(ConstCommunication.VARIABLE_REQUEST_ADD_NEW_ANSWER_TEXT, "user_id", theUserId, "question_id", theQuestionId, "answer", theAnswer);
+	}
+
 	public void DBLikeQuestion (string theUserId, string theQuestionId) {
 		SendRequest(ConstCommunication.VARIABLE_REQUEST_LIKE_QUESTION, "user_id", theUserId, "question_id", theQuestionId);
 	}
@@ -401,6 +411,14 @@ public class ServerManager : MonoBehaviour {
 
 	public void DBRedeemFreebies (string theUserId, string theFreebieId) {
 		SendRequest(ConstCommunication.VARIABLE_REQUEST_REDEEM_FREEBIES, "user_id", theUserId, "freebie_id", theFreebieId);
+	}
+
+	public void DBUserRedeem (string theUserId, string thePhone) {
+		SendRequest(ConstCommunication.VARIABLE_REQUEST_GET_USER_REDEEM, "user_id", theUserId, "phone", thePhone);
+	}
+
+	public void DBShareQuestion (string theUserId, string theQuestionId) {
+		SendRequest(ConstCommunication.VARIABLE_REQUEST_SHARE_QUESTION, "user_id", theUserId, "question_id", theQuestionId);
 	}
 
 	public void DBGetRedeemers (int theIsEnglish) {

@@ -145,6 +145,6 @@ public class SideBarManager : MonoBehaviour {
 
     public void UpdateProfile(string theUsername, string theAvatarUrl) {
         MiscHelper.instance.ChangeText(textProfileName, theUsername);
-        ImageManager.instance.LoadGeneralImage(theAvatarUrl, textureProfile, true);
+        StartCoroutine(ImageManager.instance.LoadGeneralImage(theAvatarUrl, textureProfile, true));
     }
 }

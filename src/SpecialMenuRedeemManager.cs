@@ -105,7 +105,7 @@ public class SpecialMenuRedeemManager : MonoBehaviour {
 	}
 	
 	void RedeemNow(string theValue) {
-
+		ServerManager.instance.DBUserRedeem(UserManager.instance.userId, theValue);
 	}
 
 

@@ -46,6 +46,7 @@ public class SpecialMenuWinnersManager : MonoBehaviour {
         }
 
         HeaderBannerContent currworldRankerContent = ContentManager.instance.redeemersHelper[index];
+        theItem.headerBannerContent = currworldRankerContent;
 
         MiscHelper.instance.ChangeText(theItem.textTitle, currworldRankerContent.title);
         MiscHelper.instance.ChangeText(theItem.textBody, currworldRankerContent.body);

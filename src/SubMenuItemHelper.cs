@@ -163,6 +163,7 @@ public class SubMenuItemHelper : MonoBehaviour {
         if (hasTheData)
         {
             Debug.Log("temp has data");
+            HomeManager.instance.InitializeQuestionMenuLevel(typeId, levelNumber);
         }
         else if (GlobalManager.instance.IsInternetConnected())
         {

@@ -33,6 +33,7 @@ namespace Communication
         public const string VARIABLE_REQUEST_GET_QUESTION_DETAILS = "cl_get_question_details";
         public const string VARIABLE_REQUEST_GET_QUESTION_ANSWERS = "cl_get_question_answers";
         public const string VARIABLE_REQUEST_ADD_NEW_ANSWER = "cl_add_new_answer";
+        public const string VARIABLE_REQUEST_ADD_NEW_ANSWER_TEXT = "cl_add_new_answer_text";
         public const string VARIABLE_REQUEST_ADD_NEW_QUESTION = "cl_add_new_question";
         public const string VARIABLE_REQUEST_LIKE_ANSWER = "cl_like_answer";
         public const string VARIABLE_REQUEST_DISLIKE_ANSWER = "cl_dislike_answer";

@@ -34,7 +34,7 @@ namespace Example
 			{ "prefabNewQuestion", typeof(NewQuestionManager) },
 			{ "prefabNewAnswer", typeof(NewAnswerManager) },
 			{ "prefabSubMenu", typeof(SubMenuItemHelper) },
-			{ "prefabQuestionMenu", typeof(QuestionMenuManager) },
+			{ "prefabQuestionMenu", typeof(QuestionMenuItemHelper) },
 			{ "prefabSubMenuSpecialHeader", typeof(SpecialMenuManager) },
 			{ "prefabLogin", typeof(LoginManager) },
 			{ "prefabAccountMenu", typeof(AccountMenuManager) },
@@ -137,6 +137,15 @@ namespace Example
 			return rows;
 		}
 
+		/// <summary>A home category button (under goMainMenu, outside the rebuilt question table) for a seeded category.</summary>
+		static void Category(HomeManager h, string id, string title, string subtitle)
+		{
+			MainMenuItemHelper m = (MainMenuItemHelper)Make(Child(h.goMainMenu.transform, "category" + id), typeof(MainMenuItemHelper), 1);
+			m.id = id;
+			m.textTitle.text = title;
+			m.textSubtitle.text = subtitle;
+		}
+
 		static GameObject[] Objects(Component owner, string name, int n)
 		{
 			GameObject holder = Child(owner.transform, name);
@@ -178,6 +187,8 @@ namespace Example
 					h.answerProgressBarColor = new List<Color>(Palette(10));
 					h.tableMainMenu.transform.SetParent(h.goMainMenu.transform);
 					h.textPage.transform.SetParent(h.goMainMenu.transform);
+					Category(h, "1", "Kuis Bola", "Tebak pemain, klub dan stadion");
+					Category(h, "2", "Kuis Berhadiah", "Jawab soal spesial dan kumpulkan diamond");
 					h.itemList = new List<HomeItemHelper>(Rows<HomeItemHelper>(h, "itemList", 3, typeof(HomeWrapContent)));
 					break;
 				case SideBarManager s:
@@ -199,7 +210,8 @@ namespace Example
 					p.colorFreebiesBottom = Palette(3);
 					break;
 				case ScoreManager s:
-					s.itemHelper = Rows<ScoreItem>(s, "itemHelper", 10, typeof(ScoreWrapContent));
+					// The history rows (ProfileMenuManager.UpdateScore): a fixed pool, no top-scorer wrap content over them.
+					s.itemHelper = Rows<ScoreItem>(s, "itemHelper", 10);
 					break;
 				case SpecialMenuWinnersManager w:
 					w.itemHelper = Rows<SpecialMenuWinnersItem>(w, "itemHelper", 10, typeof(SpecialMenuWinnersWrapContent));
@@ -225,6 +237,7 @@ namespace Example
 					q.textOptionHint = Rows<UILabel>(q, "textOptionHint", 2);
 					q.goHints = Objects(q, "goHints", 2);
 					q.itemChoice = Rows<QuestionChoiceItem>(q, "itemChoice", 6);
+					q.itemChoice[0].transform.parent.SetParent(q.goMultipleChoices.transform);
 					q.multipleChoiceSprites = Rows<UISprite>(q, "multipleChoiceSprites", 6);
 					break;
 			}

@@ -186,7 +186,11 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Vector3 localPosition { get; set; }
-		public Vector3 eulerAngles { get; set; }
+		Vector3 angles;
+		/// <summary>Read back in 0..360 as in Unity (the spin wheel's stop test relies on it).</summary>
+		public Vector3 eulerAngles { get { return angles; } set { angles = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); } }
+
+		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
 		public Transform parent { get { return parentTransform; } }
 

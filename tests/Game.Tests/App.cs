@@ -48,6 +48,32 @@ namespace Game.Tests
 			return screen;
 		}
 
+		/// <summary>
+		/// Signs in through the game: the first start's profile screen, its Facebook button, the login screen's
+		/// Facebook button, the referral code typed and submitted. asBudi: as the seeded user 1 (15,000 points, a phone,
+		/// referral code BUDIKU). closeProfile: the back key then closes the profile screen.
+		/// </summary>
+		public void SignIn(string referralCode = "", bool asBudi = false, bool closeProfile = true)
+		{
+			string file = Path.Combine(saveFolder, "budi.json");
+			if (asBudi)
+			{
+				Directory.CreateDirectory(saveFolder);
+				File.WriteAllText(file, "{\"id\": \"20000000000000002\", \"name\": \"Budi Santoso\"}");
+			}
+			Environment.SetEnvironmentVariable("FACEBOOK_TEST_USER_FILE", asBudi ? file : null);
+			try
+			{
+				Do("tap ProfileMenuManager.SelectFacebook", "tap LoginManager.SelectKeyboardConfirm",
+					"type LoginManager.textReferralInput " + referralCode, "tap LoginManager.ClickSubmitReferral");
+				if (closeProfile) Do("key Escape");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("FACEBOOK_TEST_USER_FILE", null);
+			}
+		}
+
 		/// <summary>The text of the first screen line whose path ends with the given suffix, or null.</summary>
 		public string Label(string pathSuffix)
 		{

@@ -1,0 +1,70 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class AccountTests
+	{
+		static string[] Labels(App app, string pathSuffix)
+		{
+			return app.screen.Split('\n').Where(l => l.Contains(": ") && l.Substring(0, l.IndexOf(": ")).EndsWith(pathSuffix))
+				.Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+		}
+
+		[Fact]
+		public void TheAccountShowsOwnQuestionsAchievementProgressAndItsQueuedPopupsOnePerOk()
+		{
+			using (App app = new App())
+			{
+				app.SignIn();
+				NewQuestionTests.Ask(app, "Siapa MVP musim ini?");
+				app.Do("tap PopUpManager.SelectOk", "tap MenuQuestionItem#0.ClickQuestion", "tap QuestionDetailsReplyItem#0.SelectAnswer",
+					"tap QuestionAnswerItem.ClickSubmit", "tap PopUpManager.SelectOk", "key Escape");
+
+				// Both achievements were completed since the last account visit: the newest popup comes first.
+				app.Do("tap TopBarManager.SelectAccount");
+				Assert.Equal("Penjawab Pertama", app.Label("PopUpManager/textTitle"));
+				app.Do("tap PopUpManager.SelectOk");
+				Assert.Equal("Penanya", app.Label("PopUpManager/textTitle"));
+				Assert.Equal("Selamat! Anda menyelesaikan \"Kirim 1 pertanyaan\" dan mendapatkan 30 koin.", app.Label("PopUpManager/textBody"));
+				app.Do("tap PopUpManager.SelectOk");
+				Assert.Null(app.Label("PopUpManager/textTitle"));
+
+				Assert.Equal(new[] { "Penjawab Pertama", "Rajin Menjawab", "Penanya", "Jago Kuis", "Ajak Teman" }, Labels(app, "AchievementItemSet(Clone)/textTop"));
+				Assert.Equal(new[] { "1 / 1", "1 / 5", "1 / 1", "0 / 3", "0 / 1" }, Labels(app, "AchievementItemSet(Clone)/textProgress"));
+				Assert.Equal(new[] { "Siapa MVP musim ini?" }, Labels(app, "QuestionItemSet(Clone)/textTitle"));
+
+				// A second visit has nothing queued.
+				app.Do("key Escape", "tap TopBarManager.SelectAccount");
+				Assert.Null(app.Label("PopUpManager/textTitle"));
+			}
+		}
+
+		[Fact]
+		public void OwnQuestionsArePagedByFive()
+		{
+			using (App app = new App())
+			{
+				app.SignIn();
+				for (int i = 1; i <= 6; i++)
+				{
+					NewQuestionTests.Ask(app, "Pertanyaan nomor " + i + "?");
+					app.Do("tap PopUpManager.SelectOk");
+				}
+				app.Do("tap TopBarManager.SelectAccount", "tap PopUpManager.SelectOk", "tap AccountMenuManager.SelectToggleQuestions");
+				Assert.Equal("Halaman 1 / 2", app.Label("accountQuestionManager/textPage"));
+				Assert.Equal(5, Labels(app, "QuestionItemSet(Clone)/textTitle").Length);
+				Assert.Equal("Pertanyaan nomor 6?", app.Label("QuestionItemSet(Clone)/textTitle"));
+
+				app.Do("tap MenuQuestionPage.ClickNext");
+				Assert.Equal("Halaman 2 / 2", app.Label("accountQuestionManager/textPage"));
+				Assert.Equal(new[] { "Pertanyaan nomor 1?" }, Labels(app, "QuestionItemSet(Clone)/textTitle"));
+				app.Do("tap MenuQuestionPage.ClickNext");
+				Assert.Equal("Halaman 2 / 2", app.Label("accountQuestionManager/textPage"));
+				app.Do("tap MenuQuestionPage.ClickPrevious");
+				Assert.Equal("Halaman 1 / 2", app.Label("accountQuestionManager/textPage"));
+				Assert.Equal("Pertanyaan nomor 6?", app.Label("QuestionItemSet(Clone)/textTitle"));
+			}
+		}
+	}
+}

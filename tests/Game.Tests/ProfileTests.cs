@@ -44,6 +44,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithNoVideoToShowTheThirdSpinIsPaidAndTurnsToTheServersSlotAtOnce()
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_ADS_NO_FILL", "1");
+			try
+			{
+				using (App app = new App())
+				{
+					app.SignIn();
+					app.Do("tap TopBarManager.SelectMoreCoins", "tap ProfileMenuManager.SelectToggleExchangePulsa");
+					Spin(app);
+					app.Do("tap PopUpManager.SelectOk");
+					Spin(app);
+					app.Do("tap PopUpManager.SelectOk");
+					Assert.DoesNotContain("ad video", Spin(app));
+					Assert.Equal("50 PULSA!", app.Label("PopUpManager/textTitle"));
+					Assert.Equal("2,800", app.Label("exchangePulsaManager/textPulsaAmount"));
+					Assert.Equal("70", app.Label("TopBarManager/textCoin"));
+					Assert.Equal(-1, SpinWheel.instance.targetNumber);
+				}
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("UNITY_ADS_NO_FILL", null);
+			}
+		}
+
+		[Fact]
 		public void WithFewerCoinsThanTheSpinCostASpinOnlyShowsThePopup()
 		{
 			using (App app = new App())

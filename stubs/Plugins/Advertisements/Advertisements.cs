@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads (namespace UnityEngine.Advertisements): always supported, ready once initialized;
+// Stand-in for Unity Ads (namespace UnityEngine.Advertisements): always supported, ready once initialized
+// (never while the setting UNITY_ADS_NO_FILL is set: a device with no video to show);
 // Show reports "ad video <placementId>" to the driver (UnityEngine.Engine.reports) and the video is
 // watched to the end (ShowResult.Finished). Own code.
 using System;
@@ -23,7 +24,7 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 
-		public static bool IsReady(string placementId) { return isInitialized; }
+		public static bool IsReady(string placementId) { return isInitialized && Environment.GetEnvironmentVariable("UNITY_ADS_NO_FILL") == null; }
 
 		public static void Show(string placementId, ShowOptions options)
 		{

@@ -16,22 +16,26 @@ namespace Game.Tests
 {
 	public sealed class App : IDisposable
 	{
-		readonly WebApplication server;
+		WebApplication server;
+		readonly int port = FreePort();
 		readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		public readonly Example.Driver driver = new Example.Driver();
 		public string screen;
 
 		public App(bool withServer = true)
 		{
-			int port = FreePort();
-			if (withServer)
-			{
-				server = Server.ServerHost.Build(new[] { "--urls", "http://127.0.0.1:" + port });
-				server.StartAsync().GetAwaiter().GetResult();
-			}
+			if (withServer) StartServer();
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 			Start();
+		}
+
+		/// <summary>Starts a fresh server stand-in (its state, tokens included, anew from the seed) on this port.</summary>
+		public void StartServer()
+		{
+			if (server != null) server.StopAsync().GetAwaiter().GetResult();
+			server = Server.ServerHost.Build(new[] { "--urls", "http://127.0.0.1:" + port });
+			server.StartAsync().GetAwaiter().GetResult();
 		}
 
 		/// <summary>Starts the app (again, as after closing it), keeping the server and the save folder.</summary>

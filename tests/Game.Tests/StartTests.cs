@@ -35,6 +35,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAnswerRefusingTheTokenIsShownAndTheNextRequestFetchesANewToken()
+		{
+			using (App app = new App())
+			{
+				app.Do("key Escape");
+				app.StartServer();
+				app.Do("tap MenuQuestionPage.ClickNext");
+				Assert.Equal("ERROR: Invalid token key", app.Label("PopUpManager/textBody"));
+				Assert.Equal("Halaman 1 / 3", app.Label("goMainMenu/textPage"));
+				app.Do("tap PopUpManager.SelectOk", "tap MenuQuestionPage.ClickNext");
+				Assert.Equal("Halaman 2 / 3", app.Label("goMainMenu/textPage"));
+			}
+		}
+
+		[Fact]
 		public void AnUnreachableServerShowsTheConnectionError()
 		{
 			using (App app = new App(withServer: false))

@@ -15,15 +15,11 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target) { }
-
-		public static GameObject Instantiate(GameObject original) { return Engine.Clone(original, null); }
 
 		public static GameObject Instantiate(GameObject original, Transform parent) { return Engine.Clone(original, parent); }
 
@@ -97,8 +93,6 @@ namespace UnityEngine
 		internal bool selfActive = true;
 		readonly Transform myTransform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -148,26 +142,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (!c.isDestroyed && c is T found) return found;
-			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
-			T found = GetComponent<T>();
-			if (found != null) return found;
-			foreach (Transform child in myTransform.children)
-			{
-				found = child.owner.GetComponentInChildren<T>(includeInactive);
-				if (found != null) return found;
-			}
 			return default(T);
 		}
 

@@ -110,11 +110,6 @@ namespace UnityEngine
 			Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time));
 		}
 
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0) return 0;

@@ -27,6 +27,8 @@ public class SideBarManager : MonoBehaviour {
     public UITexture textureProfile;
     public UILabel textProfileName;
 
+    string profileAvatarUrl;
+
     // Use this for initialization
     void Awake() {
 
@@ -143,8 +145,15 @@ public class SideBarManager : MonoBehaviour {
         colliderBackground.enabled = true;
     }
 
+    /// <summary>
+    /// UserManager.UpdateName calls this every frame while the home menu shows, so the avatar is downloaded only
+    /// when its URL changes.
+    /// </summary>
     public void UpdateProfile(string theUsername, string theAvatarUrl) {
         MiscHelper.instance.ChangeText(textProfileName, theUsername);
-        StartCoroutine(ImageManager.instance.LoadGeneralImage(theAvatarUrl, textureProfile, true));
+        if (theAvatarUrl != profileAvatarUrl) {
+            profileAvatarUrl = theAvatarUrl;
+            StartCoroutine(ImageManager.instance.LoadGeneralImage(theAvatarUrl, textureProfile, true));
+        }
     }
 }

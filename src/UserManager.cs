@@ -474,6 +474,10 @@ public class UserManager : MonoBehaviour {
 			MiscHelper.instance.ChangeText(AccountMenuManager.instance.textLevel,"Level "+level+" ["+title+"]");
 		}
 
+		if(SideBarManager.instance!=null){
+			SideBarManager.instance.UpdateProfile(fullName,avatarUrl);
+		}
+
 	}
 	
 	public void AddCoins(int theVal){

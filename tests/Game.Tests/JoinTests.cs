@@ -106,13 +106,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSideBarProfileShowsTheNameAndLoadsThePicture()
+		public void TheSideBarShowsTheSignedInNameAndPicture()
 		{
 			using (App app = new App())
 			{
-				SideBarManager.instance.UpdateProfile("Budi Santoso", "http://api.videoapp.example/img/avatar1.png");
-				app.Do("show");
-				Assert.Equal("Budi Santoso", app.Label("SideBarManager/textProfileName"));
+				app.SignIn();
+				app.Do("tap TopBarManager.DisplaySideBar");
+				Assert.Equal("Tester Facebook", app.Label("SideBarManager/textProfileName"));
 				Assert.NotNull(SideBarManager.instance.textureProfile.mainTexture);
 			}
 		}

@@ -204,10 +204,15 @@ namespace Example
 				case AccountMenuManager a:
 					a.colorAchievementTop = Palette(3);
 					a.colorAchievementBottom = Palette(3);
+					a.tableQuestionMenu.transform.SetParent(a.accountQuestionManager.transform);
+					a.tableAchievementMenu.transform.SetParent(a.accountAchievementManager.transform);
 					break;
 				case ProfileMenuManager p:
 					p.colorFreebiesTop = Palette(3);
 					p.colorFreebiesBottom = Palette(3);
+					p.tableFreebiesMenu.transform.SetParent(p.extraCoinsManager.transform);
+					p.textWatchAdName.transform.SetParent(p.extraCoinsManager.transform);
+					p.textWatchAdAmount.transform.SetParent(p.extraCoinsManager.transform);
 					break;
 				case ScoreManager s:
 					// The history rows (ProfileMenuManager.UpdateScore): a fixed pool, no top-scorer wrap content over them.

@@ -30,9 +30,16 @@ namespace Game.Tests
 				app.Do("tap PopUpManager.SelectOk");
 				Assert.Null(app.Label("PopUpManager/textTitle"));
 
+				// Each list shows only on its own tab; the account tab shows neither.
+				Assert.Empty(Labels(app, "AchievementItemSet(Clone)/textTop"));
+				Assert.Empty(Labels(app, "QuestionItemSet(Clone)/textTitle"));
+				app.Do("tap AccountMenuManager.SelectToggleAchievements");
 				Assert.Equal(new[] { "Penjawab Pertama", "Rajin Menjawab", "Penanya", "Jago Kuis", "Ajak Teman" }, Labels(app, "AchievementItemSet(Clone)/textTop"));
 				Assert.Equal(new[] { "1 / 1", "1 / 5", "1 / 1", "0 / 3", "0 / 1" }, Labels(app, "AchievementItemSet(Clone)/textProgress"));
+				Assert.Empty(Labels(app, "QuestionItemSet(Clone)/textTitle"));
+				app.Do("tap AccountMenuManager.SelectToggleQuestions");
 				Assert.Equal(new[] { "Siapa MVP musim ini?" }, Labels(app, "QuestionItemSet(Clone)/textTitle"));
+				Assert.Empty(Labels(app, "AchievementItemSet(Clone)/textTop"));
 
 				// A second visit has nothing queued.
 				app.Do("key Escape", "tap TopBarManager.SelectAccount");

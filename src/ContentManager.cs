@@ -566,7 +566,6 @@ public class ContentManager : MonoBehaviour
 												tempAVoteKd,
 												tempAVoteKe
 												);
-					i++;
                 }
 			}
 
@@ -700,7 +699,6 @@ public class ContentManager : MonoBehaviour
                                                 tempAVoteKd,
                                                 tempAVoteKe
                                                 );
-                    i++;
                 }
             }
 
@@ -708,9 +706,13 @@ public class ContentManager : MonoBehaviour
             HomeManager.instance.UpdateQuestionMenu();
             // The list entry is matched by an exact, case-sensitive, ordinal string comparison of
             // the question id.
+            // A question that is not on the current page has no entry or row to mark.
             QuestionContentLite tempQuestion = questionList.Find(x => string.Compare(x.questionId, tempEntryId) == 0);
-            tempQuestion.isReplied = true;
-            HomeManager.instance.UpdateQuestionAfterReplied(tempQuestion);
+            if (tempQuestion != null)
+            {
+                tempQuestion.isReplied = true;
+                HomeManager.instance.UpdateQuestionAfterReplied(tempQuestion);
+            }
         }
     }
 
@@ -1137,9 +1139,9 @@ public class ContentManager : MonoBehaviour
 				string tempName 			= MiscHelper.instance.GetStringFromDatabase(theArrayList[i++].Value);
 				string tempUsername			= MiscHelper.instance.GetStringFromDatabase(theArrayList[i++].Value);
 				string tempVoucherData		= MiscHelper.instance.GetStringFromDatabase(theArrayList[i].Value);
-				// Masks the last 4 characters. For example, "budi1234" becomes "budi****".
-				// Substring throws for usernames shorter than 4 characters.
-				tempUsername				= tempUsername.Substring(0, tempUsername.Length - 4) + "****";
+				// Masks the last 4 characters. For example, "budi1234" becomes "budi****", and a
+				// shorter name becomes "****".
+				tempUsername				= tempUsername.Substring(0, Mathf.Max(0, tempUsername.Length - 4)) + "****";
 
 				// The id is i + 1 after the record's last value has been read. For the first
 				// record that is 3, then 6, 9 and so on.

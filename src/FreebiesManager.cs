@@ -51,7 +51,9 @@ public class FreebiesManager : MonoBehaviour {
 
 			break;
 		case FREEBIES_TYPE.FT_FACEBOOK:
-			CheckInternetConnection();
+			if(!CheckInternetConnection()){
+				break;
+			}
 			
 			SocialMediaManager.instance.OpenFacebookPage(theAccountName);
 			// Records which freebie is being redeemed so it can be credited after the user returns
@@ -60,27 +62,35 @@ public class FreebiesManager : MonoBehaviour {
 
 			break;
 		case FREEBIES_TYPE.FT_INSTAGRAM:
-			CheckInternetConnection();
+			if(!CheckInternetConnection()){
+				break;
+			}
 
 			SocialMediaManager.instance.OpenInstagram(theAccountName);
 			MenuManager.instance.isRedeemingFreebies = theId;
 
 			break;
 		case FREEBIES_TYPE.FT_RATE:
-			CheckInternetConnection();
+			if(!CheckInternetConnection()){
+				break;
+			}
 
 			MenuManager.instance.isRedeemingFreebies = theId;
 			SocialMediaManager.instance.OpenRateApp(theAccountName);
 
 			break;
 		case FREEBIES_TYPE.FT_TWITTER:
-			CheckInternetConnection();
+			if(!CheckInternetConnection()){
+				break;
+			}
 
 			SocialMediaManager.instance.FollowTwitter(theAccountName);
 			MenuManager.instance.isRedeemingFreebies = theId;
 			break;
 		case FREEBIES_TYPE.FT_YOUTUBE:
-			CheckInternetConnection();
+			if(!CheckInternetConnection()){
+				break;
+			}
 
 			SocialMediaManager.instance.OpenYoutubeChannel(theAccountName);
 			MenuManager.instance.isRedeemingFreebies = theId;
@@ -90,18 +100,19 @@ public class FreebiesManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only shows a popup; its return does not stop the caller, so the page is still opened and the
-	/// freebie id still recorded when offline.
+	/// Shows a popup and returns false when offline, so the caller opens no page and records no
+	/// freebie id.
 	/// </summary>
-	void CheckInternetConnection(){
+	bool CheckInternetConnection(){
 		if(!GlobalManager.instance.IsInternetConnected()){
 			if(UserManager.instance.IsEnglishVersion()){
 				PopUpManager.instance.SetUpSingleButtonPopup("NO INTERNET","You need an internet connection to do this action!",string.Empty);
 			}else{
 				PopUpManager.instance.SetUpSingleButtonPopup("NO INTERNET","Anda harus memiliki koneksi internet yang aktif untuk bisa mengakses fitur ini.",string.Empty);
 			}
-			return;
+			return false;
 		}
+		return true;
 	}
 
 }

@@ -89,9 +89,8 @@ public class HeaderBannerManager : MonoBehaviour {
         HeaderBannerItem hbi = obj.GetComponent<HeaderBannerItem>();
         
         if (hbi != null) {
-            // The widget is redrawn only when the entry has a logo URL that differs from the one
-            // already held by the item.
-            if (!string.IsNullOrEmpty(bannerContentList[itemManagerNum].logoImageUrl) && string.Compare(hbi.urlLogo, bannerContentList[itemManagerNum].logoImageUrl) != 0) {
+            // The widget is redrawn only when the entry differs from the one it already shows.
+            if (hbi.headerBannerContent != bannerContentList[itemManagerNum]) {
                 // Stop pending image loads first, so an earlier download cannot write its texture
                 // over the newly shown entry.
                 if (hbi.logoCoroutine != null) {
@@ -146,7 +145,7 @@ public class HeaderBannerManager : MonoBehaviour {
                 }
             }
             // An entry whose webUrl equals the marker exactly is put back at index 0 after the
-            // rebuild, ahead of everything else.
+            // rebuild, ahead of everything else, unless it is the entry already kept above.
             HeaderBannerContent localNativeData = bannerContentList.Find (x => string.Compare(x.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
 
             bannerContentList.Clear();
@@ -178,7 +177,7 @@ public class HeaderBannerManager : MonoBehaviour {
                 bannerContentList.Add(bannerContent);
             }
 
-            if (localNativeData != null) {
+            if (localNativeData != null && localNativeData != fbAd) {
                 bannerContentList.Insert(0, localNativeData);
             }
         }

@@ -34,6 +34,6 @@ public class HomeWrapContent : UIWrapContent
             }
         }
 
-        base.UpdateItem(item, index);
+        base.UpdateItem(item, newRealIndex);
     }
 }

@@ -151,8 +151,7 @@ public class ProfileMenuManager : MonoBehaviour
         }
         
         // Rounds up to whole rows of two, e.g. 5 offers give 3 rows. With an odd count the last
-        // row reads one entry past the list end, so the list is expected to hold an even number of
-        // grid offers.
+        // row has no right-hand offer, and its right cell is hidden.
         int loopTotal = (loopMax + 1) / 2;
 
         if (loopTotal > 0)
@@ -172,10 +171,10 @@ public class ProfileMenuManager : MonoBehaviour
                     {
                         content01 = ContentManager.instance.freebiesList[contentIndex++];
                     }
-                    FreebiesContent content02 = ContentManager.instance.freebiesList[contentIndex++];
-                    while (content02.type == FREEBIES_TYPE.FT_WATCH_AD)
+                    FreebiesContent content02 = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
+                    while (content02 != null && content02.type == FREEBIES_TYPE.FT_WATCH_AD)
                     {
-                        content02 = ContentManager.instance.freebiesList[contentIndex++];
+                        content02 = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
                     }
 
                     FreebiesManager theFreebies = newObject.GetComponent<FreebiesManager>();
@@ -185,15 +184,25 @@ public class ProfileMenuManager : MonoBehaviour
                         theFreebies.typeLeft = content01.type;
                         theFreebies.idLeft = content01.id;
 
-                        theFreebies.accountNameRight = content02.accountName;
-                        theFreebies.typeRight = content02.type;
-                        theFreebies.idRight = content02.id;
+                        theFreebies.spriteRightTop.gameObject.SetActive(content02 != null);
+                        theFreebies.spriteRightBottom.gameObject.SetActive(content02 != null);
+                        theFreebies.textRightTop.gameObject.SetActive(content02 != null);
+                        theFreebies.textRightAmount.gameObject.SetActive(content02 != null);
+                        if (content02 != null)
+                        {
+                            theFreebies.accountNameRight = content02.accountName;
+                            theFreebies.typeRight = content02.type;
+                            theFreebies.idRight = content02.id;
+                        }
 
                         MiscHelper.instance.ChangeText(theFreebies.textLeftTop, content01.contentName);
                         MiscHelper.instance.ChangeText(theFreebies.textLeftAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content01.amount));
 
-                        MiscHelper.instance.ChangeText(theFreebies.textRightTop, content02.contentName);
-                        MiscHelper.instance.ChangeText(theFreebies.textRightAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content02.amount));
+                        if (content02 != null)
+                        {
+                            MiscHelper.instance.ChangeText(theFreebies.textRightTop, content02.contentName);
+                            MiscHelper.instance.ChangeText(theFreebies.textRightAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content02.amount));
+                        }
 
                         MiscHelper.instance.ChangeColor(theFreebies.spriteLeftTop, colorFreebiesTop[indexColor]);
                         // Colours cycle through the palette per cell, wrapping at the top array's

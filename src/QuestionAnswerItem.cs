@@ -18,13 +18,18 @@ public class QuestionAnswerItem : MonoBehaviour {
     }
     
     public void ClickSubmit() {
-        // Nothing is sent while an app update is pending, or before the user is logged in.
+        // Nothing is sent while an app update is pending, before the user is logged in, or while
+        // no question is active.
         if(GlobalManager.instance.IsUpdateNeeded()) {
             return;
         }
         
         if(string.IsNullOrEmpty(UserManager.instance.userId)) {
             MenuManager.instance.CreateLoginObject();
+            return;
+        }
+
+        if(ContentManager.instance.activeQuestion == null) {
             return;
         }
 

@@ -57,8 +57,8 @@ public class QuestionDetailsManager : MonoBehaviour
 		} else {
         	Debug.Log("s2");
 			if (questionManager.goNumberKeyboard != null) {
-				bool isActive = contentDetails.isSpecial || !contentDetails.liteDetails.isMultipleChoice || 
-					(!contentDetails.liteDetails.isMultipleChoice && contentDetails.answerDetails.isLoaded && !contentDetails.answerDetails.isTurnedToMultipleChoice);
+				bool isActive = contentDetails.isSpecial ||
+					(!contentDetails.liteDetails.isMultipleChoice && !(contentDetails.answerDetails.isLoaded && contentDetails.answerDetails.isTurnedToMultipleChoice));
 				if (contentDetails.fullDetails != null && contentDetails.fullDetails.isLoaded) {
                     // Choice slots beyond the loaded number of answer choices are hidden.
                     for (int i = contentDetails.fullDetails.answerChoices.Count; i < questionManager.itemChoice.Length; i++) {

@@ -373,9 +373,9 @@ public class QuestionManager : MonoBehaviour {
 			Debug.Log ("qqa15ef");
 
 								if (goMultipleChoices != null) {
-										// Reads liteDetails here, which can be null only when both
-										// detail types exist, per the check above.
-										goMultipleChoices.SetActive (theDetails.liteDetails.isMultipleChoice);
+										// liteDetails can be null here when both detail types exist,
+										// per the check above.
+										goMultipleChoices.SetActive (theDetails.liteDetails != null && theDetails.liteDetails.isMultipleChoice);
 								}
 
 			Debug.Log ("qqa15xe");

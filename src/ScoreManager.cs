@@ -59,6 +59,12 @@ public class ScoreManager : MonoBehaviour
             FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal();
         }
 
+        // A recycled row's earlier logo load is stopped, so it cannot finish over this entry.
+        if (theItem.logoCoroutine != null)
+        {
+            StopCoroutine(theItem.logoCoroutine);
+            theItem.logoCoroutine = null;
+        }
         if (!string.IsNullOrEmpty(content.logoImageUrl))
         {
             theItem.logoCoroutine = StartCoroutine(ImageManager.instance.LoadAndCacheImage(content.logoImageUrl,

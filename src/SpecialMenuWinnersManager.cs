@@ -61,6 +61,12 @@ public class SpecialMenuWinnersManager : MonoBehaviour {
             FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal();
         }
 
+        // A recycled row's earlier logo load is stopped, so it cannot finish over this entry.
+        if(theItem.logoCoroutine != null) {
+            StopCoroutine(theItem.logoCoroutine);
+            theItem.logoCoroutine = null;
+        }
+
         // Without a logo URL the texture is cleared so a recycled row does not keep the previous
         // entry's logo.
         if(!string.IsNullOrEmpty(currworldRankerContent.logoImageUrl)) {

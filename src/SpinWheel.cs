@@ -163,7 +163,7 @@ public class SpinWheel : MonoBehaviour {
 		}
 
 		float newStartAngle = transform.eulerAngles.z;
-		currentAngle = newStartAngle;
+		currentAngle = 0;
 
 		// Example: item 2, 45 degrees per item, start 100 gives 360 + 90 - 100 = 350 degrees still
 		// to turn.
@@ -209,10 +209,10 @@ public class SpinWheel : MonoBehaviour {
 
 			currentAngle = angle;
 
-			// eulerAngles.z is kept in 0..360, so this catches the frame just before the wheel
-			// returns to the stop angle.
-			if (transform.eulerAngles.z > newStartAngle - 2.5f) {
-				if (transform.eulerAngles.z < newStartAngle) {
+			// currentAngle is the turn since the stop angle, so this catches the frame just before
+			// the wheel returns to the stop angle, whatever that angle is.
+			if (currentAngle > 360f - 2.5f) {
+				if (currentAngle < 360f) {
 					isLinearSpeed = false;
 				}
 			}

@@ -344,6 +344,7 @@ public class UserManager : MonoBehaviour {
 
 				exp = tempExp;
 				level = tempLevel;
+				totalExp = tempTotalExp;
 
 				numSpinWithoutVideo = tempNumSpinWithoutVideo;
 				referralId = tempReferralId;

@@ -66,7 +66,7 @@ namespace Communication
         public const string VARIABLE_REQUEST_PAY_VIDEO = "cl_user_pay_video";
 
         #region NONTON
-        public const string VARIABLE_REQUEST_GET_CHANNEL_LIST = "cl_user_pay_video";
+        public const string VARIABLE_REQUEST_GET_CHANNEL_LIST = "get_channel_list";
         public const string VARIABLE_REQUEST_GET_CHANNEL_SHOW_LIST = "get_episode_by_channel";
         public const string VARIABLE_REQUEST_GET_SHOW_DETAIL = "get_episode_detail"; 
         public const string VARIABLE_REQUEST_GET_SHOW_NOW = "get_show_now"; 

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	public class AccountTests
 	{
-		static string[] Labels(App app, string pathSuffix)
+		internal static string[] Labels(App app, string pathSuffix)
 		{
 			return app.screen.Split('\n').Where(l => l.Contains(": ") && l.Substring(0, l.IndexOf(": ")).EndsWith(pathSuffix))
 				.Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
@@ -44,6 +44,23 @@ namespace Game.Tests
 				// A second visit has nothing queued.
 				app.Do("key Escape", "tap TopBarManager.SelectAccount");
 				Assert.Null(app.Label("PopUpManager/textTitle"));
+			}
+		}
+
+		[Fact]
+		public void AnOwnQuestionAnsweredFromTheAccountWhileHomeShowsAnotherPageShowsItsVotesAndPays()
+		{
+			using (App app = new App())
+			{
+				app.SignIn();
+				NewQuestionTests.Ask(app, "Siapa MVP musim ini?");
+				app.Do("tap PopUpManager.SelectOk", "tap MenuQuestionPage.ClickNext", "tap TopBarManager.SelectAccount", "tap PopUpManager.SelectOk",
+					"tap AccountMenuManager.SelectToggleQuestions");
+				// The five rows of home's second page come first.
+				app.Do("tap MenuQuestionItem#5.ClickQuestion", "tap QuestionDetailsReplyItem#0.SelectAnswer", "tap QuestionAnswerItem.ClickSubmit");
+				Assert.Equal("100%", app.Label("QuestionMenuReplyBars(Clone)/textPercentage"));
+				// 100 at sign-in, 30 for "Penanya", 5 for the answer and 20 for "Penjawab Pertama".
+				Assert.Equal("155", app.Label("TopBarManager/textCoin"));
 			}
 		}
 

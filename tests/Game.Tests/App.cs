@@ -1,11 +1,13 @@
-// Test helper: the server stand-in hosted in-process on a free loopback port, the game pointed at it as its
-// HTTP proxy, a fresh save folder, and the example's scene and driver. The engine is one global state, so
+// Test helper: the server stand-in hosted in-process on a free loopback port (from the seed, or from a copy a test
+// edits), the game pointed at it as its HTTP proxy, a fresh save folder, and the example's scene and driver. The engine is one global state, so
 // tests run one at a time.
 using System;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
@@ -19,11 +21,13 @@ namespace Game.Tests
 		WebApplication server;
 		readonly int port = FreePort();
 		readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		readonly Action<JsonObject> editSeed;
 		public readonly Example.Driver driver = new Example.Driver();
 		public string screen;
 
-		public App(bool withServer = true)
+		public App(bool withServer = true, Action<JsonObject> editSeed = null)
 		{
+			this.editSeed = editSeed;
 			if (withServer) StartServer();
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
@@ -34,7 +38,15 @@ namespace Game.Tests
 		public void StartServer()
 		{
 			if (server != null) server.StopAsync().GetAwaiter().GetResult();
-			server = Server.ServerHost.Build(new[] { "--urls", "http://127.0.0.1:" + port });
+			string seed = Path.Combine(AppContext.BaseDirectory, "seed.json");
+			if (editSeed != null)
+			{
+				JsonObject edited = JsonNode.Parse(File.ReadAllText(seed), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
+				editSeed(edited);
+				seed = saveFolder + ".seed.json";
+				File.WriteAllText(seed, edited.ToJsonString());
+			}
+			server = Server.ServerHost.Build(new[] { "--urls", "http://127.0.0.1:" + port, "--seed", seed });
 			server.StartAsync().GetAwaiter().GetResult();
 		}
 
@@ -99,6 +111,7 @@ namespace Game.Tests
 			Engine.Reset();
 			if (server != null) server.StopAsync().GetAwaiter().GetResult();
 			if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+			File.Delete(saveFolder + ".seed.json");
 		}
 	}
 }

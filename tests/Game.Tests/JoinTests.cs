@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,31 @@ namespace Game.Tests
 					app.Do("tap HeaderBannerManager.GoToNextBanner");
 				app.Do("tap HeaderBannerItem.ButtonPressed");
 				Assert.Contains("ad native-click", app.screen);
+			}
+		}
+
+		[Fact]
+		public void EveryBannerShowsOnceInTheRotationALogolessOneWithItsOwnTextAndLink()
+		{
+			JsonObject noLogo = new JsonObject { ["index"] = 3, ["title"] = "Kuis Baru", ["body"] = "Ada kuis baru setiap minggu.", ["image"] = "",
+				["url"] = "http://www.videoapp.example/promo/3" };
+			using (App app = new App(editSeed: seed => seed["banners"].AsArray().Add(noLogo)))
+			{
+				app.Do("key Escape");
+				for (int i = 0; i < 5 && app.Label("bannerContentObject/textTitle") != "Tebak Skor Mingguan"; i++)
+					app.Do("tap HeaderBannerManager.GoToNextBanner");
+				string[] next = new string[4];
+				for (int i = 0; i < 4; i++)
+				{
+					app.Do("tap HeaderBannerManager.GoToNextBanner");
+					next[i] = app.Label("bannerContentObject/textBody");
+				}
+				Assert.Equal(new[] { "Bagikan kode referral anda dan dapatkan 50 koin!", "Ada kuis baru setiap minggu.", "Sponsored by Audience Network",
+					"Jawab pertanyaan dan kumpulkan pulsa gratis!" }, next);
+
+				app.Do("tap HeaderBannerManager.GoToPrevBanner", "tap HeaderBannerManager.GoToPrevBanner", "tap HeaderBannerItem.ButtonPressed");
+				Assert.Equal("Kuis Baru", app.Label("bannerContentObject/textTitle"));
+				Assert.Contains("open-url http://www.videoapp.example/promo/3", app.screen);
 			}
 		}
 

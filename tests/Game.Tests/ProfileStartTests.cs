@@ -34,5 +34,15 @@ namespace Game.Tests
 				Assert.Equal("10", app.Label("exchangePulsaManager/textSpinCost"));
 			}
 		}
+
+		[Fact]
+		public void WithAnOddNumberOfOffersTheLastRowHasOnlyItsLeftOffer()
+		{
+			using (App app = new App(editSeed: seed => seed["freebies"].AsArray().RemoveAt(6)))
+			{
+				Assert.Equal(new[] { "Beri Rating", "Follow Instagram", "Subscribe YouTube" }, AccountTests.Labels(app, "FreebiesItemSet(Clone)/textLeftTop"));
+				Assert.Equal(new[] { "Like Facebook", "Follow Twitter" }, AccountTests.Labels(app, "FreebiesItemSet(Clone)/textRightTop"));
+			}
+		}
 	}
 }

@@ -44,6 +44,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStoppedWheelSlowsDownFromWhereItIsAndComesToRestFromAnyAngle()
+		{
+			using (App app = new App())
+			{
+				app.Do("tap ProfileMenuManager.SelectToggleExchangePulsa");
+				Transform wheel = SpinWheel.instance.transform;
+				// 24 degrees a frame, the first turned at once: 14 more frames bring the fresh wheel round to 0, and 10 take
+				// the next spin from its resting slot 264 degrees on.
+				foreach (int frames in new[] { 14, 10 })
+				{
+					SpinWheel.instance.SpinTheWheel(2);
+					for (int i = 0; i < frames; i++) Engine.Step();
+					float stoppedAt = wheel.eulerAngles.z;
+					SpinWheel.instance.StopTheWheel();
+					Engine.Step();
+					Assert.InRange((wheel.eulerAngles.z - stoppedAt + 360f) % 360f, 0f, 24.01f);
+					for (int i = 0; i < 3000 && SpinWheel.instance.wheelIsSpinning; i++) Engine.Step();
+					Assert.False(SpinWheel.instance.wheelIsSpinning);
+				}
+			}
+		}
+
+		[Fact]
 		public void WithNoVideoToShowTheThirdSpinIsPaidAndTurnsToTheServersSlotAtOnce()
 		{
 			System.Environment.SetEnvironmentVariable("UNITY_ADS_NO_FILL", "1");

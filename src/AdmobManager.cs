@@ -116,6 +116,12 @@ public class AdmobManager : MonoBehaviour {
 	//=================================================================
 	public void CreateBanner()
 	{
+		// A banner made for an earlier id is taken down first.
+		if (this.bannerView != null)
+		{
+			this.bannerView.Destroy();
+		}
+
 		//banner
 		this.bannerView = new BannerView(admobBannerId, AdSize.Banner, AdPosition.Bottom);
 
@@ -245,6 +251,8 @@ public class AdmobManager : MonoBehaviour {
 
 				interstitialAd.Show();
 				admobInterstitialLoaded = false;
+				// A shown interstitial is used up; the next request creates a new one.
+				interstitialAd = null;
 
 
 

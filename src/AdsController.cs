@@ -280,7 +280,7 @@ public class AdWrapperManager : MonoBehaviour {
 	bool IsVideoRewardedShown()
 	{
 		// Initialize the Ads service
-		Advertisement.Initialize("rewardedVideo");
+		Advertisement.Initialize(unityGameAdId);
 		
 			// Check if the result is 'ready'
 		if (Advertisement.IsReady("rewardedVideo")) {
@@ -331,7 +331,7 @@ public class AdWrapperManager : MonoBehaviour {
 	public void ShowSkippableAd()
 	{
 		// Initialize the Ads service
-		Advertisement.Initialize("video");
+		Advertisement.Initialize(unityGameAdId);
 		
 		// Check if the result is 'ready'
 		if (Advertisement.IsReady("video")) {

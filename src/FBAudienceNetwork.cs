@@ -176,6 +176,9 @@ public class FBAudienceNetwork : MonoBehaviour {
 		// whose length should be 15 characters. Here the ID is longer because we added extra code manually 
 		// in the Unity plugin to append the app's ID. This is to differentiate it from the ID used in the 
 		// native APIs such as objc and java, preventing cross-platform integration error.
+		if (interstitialAd != null) {
+			interstitialAd.Dispose ();
+		}
 		interstitialAd = new InterstitialAd(fbInterstitialId);
 		// Set delegates to get notified on changes or when the user interacts with the ad.
 		interstitialAd.Register(this.gameObject);
@@ -242,7 +245,11 @@ public class FBAudienceNetwork : MonoBehaviour {
 	{
 		Debug.Log ("create native ===================");
 		currentTimeSinceLastNativeCreationAttempt = this.maxTimeToRefreshNativeAd;
-		nativeAd = new NativeAd(fbNativeId);
+		if (nativeAd != null) {
+			nativeAd.Dispose ();
+		}
+		// The load callback reads this request's own ad, even after a retry has replaced the field.
+		NativeAd theNativeAd = nativeAd = new NativeAd(fbNativeId);
 		// The camera is used for the impression check of the native ad's GameObject.
 		nativeAd.RegisterGameObjectForImpressionTest(this.gameObject, camera);
 		nativeAd.NativeAdDidLoad = (() => {
@@ -251,7 +258,7 @@ public class FBAudienceNetwork : MonoBehaviour {
 
 			// The click URL is the marker, so the lists and HeaderBannerItem route native clicks
 			// through the SDK.
-			AdHelper theAd = new AdHelper(nativeAd.IconImageURL, nativeAd.CoverImageURL, linkNativeIndication, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
+			AdHelper theAd = new AdHelper(theNativeAd.IconImageURL, theNativeAd.CoverImageURL, linkNativeIndication, theNativeAd.Title, theNativeAd.SocialContext, theNativeAd.CallToAction);
 
 			AdWrapperManager.instance.AddNewNativeAd(theAd);
 

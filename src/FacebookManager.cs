@@ -123,16 +123,18 @@ public class FacebookManager : MonoBehaviour
         if (!string.IsNullOrEmpty(result.Error))
         {
             lastResponseFb = "Error Response:\n" + result.Error;
+            isLogginIn = false;
         }
         else if (!FB.IsLoggedIn || result.Cancelled)
         {
             lastResponseFb = "Login cancelled by Player";
+            isLogginIn = false;
         }
         else
         {
             lastResponseFb = "Login was successful!";
+            ActionAfterFbLogin();
         }
-        ActionAfterFbLogin();
         if(GlobalManager.instance.isDebugMode)
         {
             Debug.Log("last response : " + lastResponseFb);
@@ -186,11 +188,11 @@ public class FacebookManager : MonoBehaviour
             {
                 if(data.Contains("\r"))
                 {
-                    data.Replace("\r", string.Empty);
+                    data = data.Replace("\r", string.Empty);
                 }
                 if(data.Contains("\t"))
                 {
-                    data.Replace("\t", string.Empty);
+                    data = data.Replace("\t", string.Empty);
                 }
                 JSONNode data1 = JSON.Parse(data);
                 if(string.Compare(data1["cancelled"].Value, "true") != 0)
@@ -305,11 +307,11 @@ public class FacebookManager : MonoBehaviour
         {
             if (data.Contains("\r"))
             {
-                data.Replace("\r", string.Empty);
+                data = data.Replace("\r", string.Empty);
             }
             if (data.Contains("\t"))
             {
-                data.Replace("\t", string.Empty);
+                data = data.Replace("\t", string.Empty);
             }
             JSONNode data1 = JSON.Parse(data);
             if (data1["data"].AsArray != null)
@@ -332,15 +334,16 @@ public class FacebookManager : MonoBehaviour
     {
         string data = result.RawResult;
 
-        if (string.Compare(data, string.Empty) != 0)
+        // An error answer holds no profile, so the stored one is kept.
+        if (string.IsNullOrEmpty(result.Error) && string.Compare(data, string.Empty) != 0)
         {
             if (data.Contains("\r"))
             {
-                data.Replace("\r", string.Empty);
+                data = data.Replace("\r", string.Empty);
             }
             if (data.Contains("\t"))
             {
-                data.Replace("\t", string.Empty);
+                data = data.Replace("\t", string.Empty);
             }
             JSONNode data1 = JSON.Parse(data);
             string name = data1["name"].Value;
@@ -374,11 +377,11 @@ public class FacebookManager : MonoBehaviour
         {
             if (data.Contains("\r"))
             {
-                data.Replace("\r", string.Empty);
+                data = data.Replace("\r", string.Empty);
             }
             if (data.Contains("\t"))
             {
-                data.Replace("\t", string.Empty);
+                data = data.Replace("\t", string.Empty);
             }
             JSONNode data1 = JSON.Parse(data);
             if (data1["friends"] != null)
@@ -391,7 +394,7 @@ public class FacebookManager : MonoBehaviour
                     {
                         string id = data2[i]["id"].Value;
                         string name = data2[i]["name"].Value;
-                        string url = data2[i]["url"].Value;
+                        string url = data2[i]["picture"]["data"]["url"].Value;
                         Debug.Log("temp id : " + id + ", name : " + name + ", url : " + url);
                     }
                 }
@@ -450,6 +453,10 @@ public class FacebookManager : MonoBehaviour
                 Debug.Log("--- texture : " + facebookTexture);
                 tex.mainTexture = facebookTexture ;
             }
+            else
+            {
+                yield break;
+            }
             yield return 0;
         } while (facebookTexture == null);
     }
@@ -467,6 +474,10 @@ public class FacebookManager : MonoBehaviour
                 // store the retrieved texture.
                 facebookTexture = test.texture;
                 texture[num].mainTexture = facebookTexture;
+            }
+            else
+            {
+                yield break;
             }
             yield return 0;
         } while (facebookTexture == null);

@@ -48,13 +48,13 @@ public class ImageManager : MonoBehaviour {
 
 	void OnEnable()
 	{
-		// Subscribes on every enable but unsubscribes only on destroy, so each disable and
-		// re-enable adds one more handler.
+		// Subscribes on every enable and unsubscribes on every disable, so one handler of each is
+		// held while enabled.
 		imagePicker.Completed += SelectImageComplete;
 		imagePicker.Failed += SelectImageFailed;
 	}
 
-	void OnDestroy()
+	void OnDisable()
 	{
 		imagePicker.Completed -= SelectImageComplete;
 		imagePicker.Failed -= SelectImageFailed;
@@ -100,7 +100,7 @@ public class ImageManager : MonoBehaviour {
 				int scaledLenghtHeight = finalWidth;
 				bool isPortait = (offerTexture.height > offerTexture.width);
 				//yang lebih besar disesuaikan ukurannya dengan 640, sementara satunya diproporsikan
-				if (offerTexture.height <= finalWidth && offerTexture.width <= finalWidth) {
+				if (offerTexture.height == finalWidth && offerTexture.width == finalWidth) {
 					//don't do anything
 				} else if (isPortait) {
 					int newWidth = (scaledLenghtWidth * offerTexture.height) / offerTexture.width;
@@ -120,8 +120,8 @@ public class ImageManager : MonoBehaviour {
 				if (scaledLenghtHeight > finalWidth) {
 					startHeight = Mathf.FloorToInt ((float)(scaledLenghtHeight - finalWidth)) / 2;
 				}
-				// When both sides were already at most 640, no scaling happens, and reading a
-				// 640x640 block from a smaller texture falls outside its bounds.
+				// Only a 640x640 image is left unscaled; a smaller one is scaled up like a larger
+				// one is scaled down, so the 640x640 block always lies inside the texture.
 				Color[] colors = offerTexture.GetPixels (startWidth, startHeight, finalWidth, finalWidth); 
 				Texture2D newTexture = new Texture2D (finalWidth, finalWidth); 
 				newTexture.SetPixels (colors);
@@ -283,6 +283,7 @@ public class ImageManager : MonoBehaviour {
 		Point (screenTexture, 149, 198);
 
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		string destination = Path.Combine(Application.persistentDataPath, GlobalManager.instance.appName);
 		File.WriteAllBytes(destination, dataToSave);
 

@@ -12,16 +12,23 @@ namespace AudienceNetwork
 		
         public AdHandler() {}
 		
+        // SDK callbacks may enqueue from other threads, so the queue is only used under its lock.
         public void executeOnMainThread(Action action)
         {
-            executeOnMainThreadQueue.Enqueue(action);
+            lock (executeOnMainThreadQueue)
+            {
+                executeOnMainThreadQueue.Enqueue(action);
+            }
         }
 		
         void Update()
         {
-            while (executeOnMainThreadQueue.Count > 0)
+            lock (executeOnMainThreadQueue)
             {
-                executeOnMainThreadQueue.Dequeue().Invoke();
+                while (executeOnMainThreadQueue.Count > 0)
+                {
+                    executeOnMainThreadQueue.Dequeue().Invoke();
+                }
             }
         }
 		

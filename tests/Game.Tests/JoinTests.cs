@@ -107,11 +107,13 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void APickedPictureShowsCroppedOnTheOpenProfileScreen()
+		[Theory]
+		[InlineData(800, 600)]
+		[InlineData(400, 300)]
+		public void APickedPictureShowsCroppedOnTheOpenProfileScreen(int width, int height)
 		{
 			string file = Path.Combine(Path.GetTempPath(), "picked-" + Guid.NewGuid().ToString("N") + ".png");
-			File.WriteAllBytes(file, new Texture2D(800, 600).EncodeToPNG());
+			File.WriteAllBytes(file, new Texture2D(width, height).EncodeToPNG());
 			try
 			{
 				Environment.SetEnvironmentVariable("UNIMGPICKER_FILE", file);

@@ -128,6 +128,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithNoVideoToShowEachWatchAdTapShowsAFreshAdmobInterstitial()
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_ADS_NO_FILL", "1");
+			try
+			{
+				using (App app = new App())
+				{
+					app.SignIn();
+					app.Do("tap TopBarManager.SelectMoreCoins");
+					// A shown interstitial is used up; each tap shows a new one.
+					for (int i = 0; i < 3; i++)
+					{
+						Assert.Contains("ad interstitial ca-app-pub-0000000000000000/2222222222\n", app.Do("tap ExtraCoinsManager.SelectWatchVideo"));
+						app.Do("tap PopUpManager.SelectOk");
+					}
+				}
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("UNITY_ADS_NO_FILL", null);
+			}
+		}
+
+		[Fact]
 		public void PointsTradeForTheLargestTierAfterConfirmingAndLeaveAHistoryRow()
 		{
 			using (App app = new App())

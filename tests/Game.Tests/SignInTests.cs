@@ -36,6 +36,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFailedFacebookSignInLeavesAGuestWhoCanSignInAfterwards()
+		{
+			using (App app = new App())
+			{
+				Environment.SetEnvironmentVariable("FACEBOOK_TEST_USER_FILE", Path.Combine(Application.persistentDataPath, "missing.json"));
+				try
+				{
+					app.Do("tap ProfileMenuManager.SelectFacebook", "tap LoginManager.SelectKeyboardConfirm");
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("FACEBOOK_TEST_USER_FILE", null);
+				}
+				Assert.DoesNotContain("error", app.screen);
+				Assert.True(string.IsNullOrEmpty(UserManager.instance.fbId));
+				Assert.False(FacebookManager.instance.isLogginIn);
+
+				app.Do("tap LoginManager.SelectKeyboardConfirm", "tap LoginManager.ClickSubmitReferral");
+				Assert.Equal("100", app.Label("TopBarManager/textCoin"));
+			}
+		}
+
+		[Fact]
 		public void ATypedReferralCodeCreditsItsOwner()
 		{
 			using (App app = new App())

@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): ads load at once, and showing one reports
-// "ad banner <id>" / "ad interstitial <id>" to the driver (UnityEngine.Engine.reports). Own code.
+// "ad banner <id>" / "ad interstitial <id>" to the driver (UnityEngine.Engine.reports); a shown interstitial is used up. Own code.
 using System;
 using UnityEngine;
 
@@ -50,20 +50,27 @@ namespace GoogleMobileAds.Api
 			shown = true;
 			Engine.reports.Add("ad banner " + adUnitId);
 		}
+
+		public void Destroy()
+		{
+			loaded = false;
+		}
 	}
 
 	public class InterstitialAd
 	{
 		readonly string adUnitId;
-		bool loaded;
+		bool loaded, used;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public InterstitialAd(string theAdUnitId) { adUnitId = theAdUnitId; }
 
+		// A used-up interstitial loads no more.
 		public void LoadAd(AdRequest request)
 		{
+			if (used) return;
 			loaded = true;
 			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
 		}
@@ -75,6 +82,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!loaded) return;
 			loaded = false;
+			used = true;
 			Engine.reports.Add("ad interstitial " + adUnitId);
 		}
 	}

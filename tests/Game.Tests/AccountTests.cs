@@ -48,7 +48,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnOwnQuestionAnsweredFromTheAccountWhileHomeShowsAnotherPageShowsItsVotesAndPays()
+		public void AnOwnQuestionOnTheAccountCountsItsOwnAnswersAndPaysWhenAnsweredWhileHomeShowsAnotherPage()
 		{
 			using (App app = new App())
 			{
@@ -56,6 +56,8 @@ namespace Game.Tests
 				NewQuestionTests.Ask(app, "Siapa MVP musim ini?");
 				app.Do("tap PopUpManager.SelectOk", "tap MenuQuestionPage.ClickNext", "tap TopBarManager.SelectAccount", "tap PopUpManager.SelectOk",
 					"tap AccountMenuManager.SelectToggleQuestions");
+				// The row counts its own question's answers, not those of home's row in the same place.
+				Assert.Equal("0 Jawaban", app.Label("QuestionItemSet(Clone)/textReply"));
 				// The five rows of home's second page come first.
 				app.Do("tap MenuQuestionItem#5.ClickQuestion", "tap QuestionDetailsReplyItem#0.SelectAnswer", "tap QuestionAnswerItem.ClickSubmit");
 				Assert.Equal("100%", app.Label("QuestionMenuReplyBars(Clone)/textPercentage"));

@@ -1,6 +1,6 @@
 // Test helper: the server stand-in hosted in-process on a free loopback port (from the seed, or from a copy a test
-// edits), the game pointed at it as its HTTP proxy, a fresh save folder, and the example's scene and driver. The engine is one global state, so
-// tests run one at a time.
+// edits), the game pointed at it as its HTTP proxy, a fresh save folder, and the example's scene and driver. The
+// engine is one global state, so tests run one at a time.
 using System;
 using System.IO;
 using System.Linq;

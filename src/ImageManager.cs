@@ -23,7 +23,7 @@ public class ImageManager : MonoBehaviour {
 	public Kakera.Unimgpicker imagePicker;
 
 	static Color[] texColors, newColors;
-	static int w, w2;
+	static int texWidth, newTexWidth;
 	static float ratioX, ratioY;
 	static int finishCount;
 	static Mutex mutex;
@@ -103,14 +103,14 @@ public class ImageManager : MonoBehaviour {
 				if (offerTexture.height == finalWidth && offerTexture.width == finalWidth) {
 					//don't do anything
 				} else if (isPortait) {
-					int newWidth = (scaledLenghtWidth * offerTexture.height) / offerTexture.width;
-					scale (offerTexture, scaledLenghtWidth, newWidth);
-					scaledLenghtHeight = newWidth;
+					int newHeight = (scaledLenghtWidth * offerTexture.height) / offerTexture.width;
+					scale (offerTexture, scaledLenghtWidth, newHeight);
+					scaledLenghtHeight = newHeight;
 				} else {
 					//ini bila landscape
-					int newHeight = (scaledLenghtHeight * offerTexture.width) / offerTexture.height;
-					scale (offerTexture, newHeight, scaledLenghtHeight);
-					scaledLenghtWidth = newHeight;
+					int newWidth = (scaledLenghtHeight * offerTexture.width) / offerTexture.height;
+					scale (offerTexture, newWidth, scaledLenghtHeight);
+					scaledLenghtWidth = newWidth;
 				}
 				int startWidth = 0;
 				if (scaledLenghtWidth > finalWidth) {
@@ -179,11 +179,11 @@ public class ImageManager : MonoBehaviour {
 		// Uses the cached file when it exists and reads without error; otherwise it falls back to
 		// downloading and caching.
 		if (File.Exists(localName)) {
-			WWW ccc = new WWW ("file://" + localName);
-			yield return ccc;
+			WWW cacheLoader = new WWW ("file://" + localName);
+			yield return cacheLoader;
 
-			if (string.IsNullOrEmpty (ccc.error)) {
-				texture.mainTexture = ccc.texture;
+			if (string.IsNullOrEmpty (cacheLoader.error)) {
+				texture.mainTexture = cacheLoader.texture;
 				tempLoadFromWww = false;
 			}
 		}
@@ -349,11 +349,11 @@ public class ImageManager : MonoBehaviour {
 		// 100. The neighbour index is clamped at the last row and column so the edge pixels never
 		// read outside the source.
 		Vector2 ratio = new Vector2((float)texture.width/newWidth,(float)texture.height/newHeight);
-		Vector2 pointA = new Vector2(0,0);
-		Vector2 pointB = new Vector2(0,0);
-		Vector2 pointC = new Vector2(1,1);
+		Vector2 nextWeight = new Vector2(0,0);
+		Vector2 floorWeight = new Vector2(0,0);
+		Vector2 ones = new Vector2(1,1);
 		
-		float nX, nY,blendX,blendY;
+		float floorX, floorY,nextX,nextY;
 		Color colorA = new Color(), colorB = new Color(), colorC = new Color(), colorD = new Color();
 
 		Color[] sourceColors = texture.GetPixels();
@@ -361,38 +361,38 @@ public class ImageManager : MonoBehaviour {
 		
 		for (int ctrx = 0; ctrx < newWidth; ctrx++){
 			for(int ctry = 0; ctry < newHeight; ctry++){
-				nX = Mathf.Floor(ctrx * ratio.x);
-				nY = Mathf.Floor(ctry * ratio.y);
+				floorX = Mathf.Floor(ctrx * ratio.x);
+				floorY = Mathf.Floor(ctry * ratio.y);
 				
 				// get the four closest pixel from the original texture
-				blendX = nX + 1;
-				if(blendX >= texture.width)
-					blendX = nX;
-				blendY = nY + 1;
-				if(blendY >= texture.height)
-					blendY = nY;
+				nextX = floorX + 1;
+				if(nextX >= texture.width)
+					nextX = floorX;
+				nextY = floorY + 1;
+				if(nextY >= texture.height)
+					nextY = floorY;
 
-				pointA = new Vector2(ctrx * ratio.x - nX, ctry * ratio.y - nY);
-				pointB = pointC - pointA;
+				nextWeight = new Vector2(ctrx * ratio.x - floorX, ctry * ratio.y - floorY);
+				floorWeight = ones - nextWeight;
 
-				colorA = sourceColors[(int)(nY * texture.width + nX)];
-				colorB = sourceColors[(int)(nY * texture.width + blendX)]; 
-				colorC = sourceColors[(int)(blendY * texture.width + nX)];
-				colorD = sourceColors[(int)(blendY * texture.width + blendX)];
+				colorA = sourceColors[(int)(floorY * texture.width + floorX)];
+				colorB = sourceColors[(int)(floorY * texture.width + nextX)]; 
+				colorC = sourceColors[(int)(nextY * texture.width + floorX)];
+				colorD = sourceColors[(int)(nextY * texture.width + nextX)];
 
 				// calculate new blended color for new pixel
-				float blendRed = (pointB.x * colorA.r +
-				                    pointA.x * colorB.r) * pointB.y + (pointB.x * colorC.r +
-				                                                 pointA.x * colorD.r) * pointA.y;
-				float blendGreen = (pointB.x * colorA.g +
-				                    pointA.x * colorB.g) * pointB.y + (pointB.x * colorC.g +
-				                                                 pointA.x * colorD.g) * pointA.y;
-				float blendBlue = (pointB.x * colorA.b +
-				                   pointA.x * colorB.b) * pointB.y + (pointB.x * colorC.b +
-				                                                pointA.x * colorD.b) * pointA.y;
-				float blendAlpha = (pointB.x * colorA.a +
-				                    pointA.x * colorB.a) * pointB.y + (pointB.x * colorC.a +
-				                                                 pointA.x * colorD.a) * pointA.y;
+				float blendRed = (floorWeight.x * colorA.r +
+				                    nextWeight.x * colorB.r) * floorWeight.y + (floorWeight.x * colorC.r +
+				                                                 nextWeight.x * colorD.r) * nextWeight.y;
+				float blendGreen = (floorWeight.x * colorA.g +
+				                    nextWeight.x * colorB.g) * floorWeight.y + (floorWeight.x * colorC.g +
+				                                                 nextWeight.x * colorD.g) * nextWeight.y;
+				float blendBlue = (floorWeight.x * colorA.b +
+				                   nextWeight.x * colorB.b) * floorWeight.y + (floorWeight.x * colorC.b +
+				                                                nextWeight.x * colorD.b) * nextWeight.y;
+				float blendAlpha = (floorWeight.x * colorA.a +
+				                    nextWeight.x * colorB.a) * floorWeight.y + (floorWeight.x * colorC.a +
+				                                                 nextWeight.x * colorD.a) * nextWeight.y;
 
 				resultColors[ctry * result.width + ctrx] = new Color(blendRed, blendGreen, blendBlue, blendAlpha);
 			}
@@ -432,8 +432,8 @@ public class ImageManager : MonoBehaviour {
 			ratioX = ((float)tex.width) / newWidth;
 			ratioY = ((float)tex.height) / newHeight;
 		}
-		w = tex.width;
-		w2 = newWidth;
+		texWidth = tex.width;
+		newTexWidth = newWidth;
 		// Never uses more threads than there are rows, so each slice has at least one row.
 		var cores = Mathf.Min(SystemInfo.processorCount, newHeight);
 		var slice = newHeight/cores;
@@ -462,12 +462,12 @@ public class ImageManager : MonoBehaviour {
 			}
 		}
 		else {
-			ThreadData obj = new ThreadData(0, newHeight);
+			ThreadData allRowsData = new ThreadData(0, newHeight);
 			if (useBilinear) {
-				BilinearScale(obj);
+				BilinearScale(allRowsData);
 			}
 			else {
-				PointScale(obj);
+				PointScale(allRowsData);
 			}
 		}
 
@@ -483,11 +483,11 @@ public class ImageManager : MonoBehaviour {
 		ThreadData threadData = (ThreadData) obj;
 		for (var y = threadData.start; y < threadData.end; y++) {
 			int yFloor = (int)Mathf.Floor(y * ratioY);
-			var y1 = yFloor * w;
-			var y2 = (yFloor+1) * w;
-			var yw = y * w2;
+			var y1 = yFloor * texWidth;
+			var y2 = (yFloor+1) * texWidth;
+			var yw = y * newTexWidth;
 			
-			for (var x = 0; x < w2; x++) {
+			for (var x = 0; x < newTexWidth; x++) {
 				int xFloor = (int)Mathf.Floor(x * ratioX);
 				var xLerp = x * ratioX-xFloor;
 				newColors[yw + x] = ColorLerpUnclamped(ColorLerpUnclamped(texColors[y1 + xFloor], texColors[y1 + xFloor+1], xLerp),
@@ -505,9 +505,9 @@ public class ImageManager : MonoBehaviour {
 	public void PointScale (System.Object obj) {
 		ThreadData threadData = (ThreadData) obj;
 		for (var y = threadData.start; y < threadData.end; y++) {
-			var thisY = (int)(ratioY * y) * w;
-			var yw = y * w2;
-			for (var x = 0; x < w2; x++) {
+			var thisY = (int)(ratioY * y) * texWidth;
+			var yw = y * newTexWidth;
+			for (var x = 0; x < newTexWidth; x++) {
 				newColors[yw + x] = texColors[(int)(thisY + ratioX*x)];
 			}
 		}
@@ -526,23 +526,22 @@ public class ImageManager : MonoBehaviour {
 
 	public Texture2D RotateImage (Texture2D originTexture, int angle) {
 		Texture2D newTexture = new Texture2D (originTexture.width, originTexture.height);
-		Color32[] arr = newTexture.GetPixels32();
-		Color32[] result = originTexture.GetPixels32();
+		Color32[] newTextureColors = newTexture.GetPixels32();
+		Color32[] originColors = originTexture.GetPixels32();
 		int width = originTexture.width;
 		int height = originTexture.height;
 		int widthX = 0;
 		int heightY = 0;
 
-		// The constant converts degrees to radians, for example 90 becomes about 1.5708.
-		Color32[] newColor = rotateSquare(result, 0.0174532925f * angle, originTexture);
+		Color32[] rotatedColors = rotateSquare(originColors, Mathf.Deg2Rad * angle, originTexture);
 		for (int i = 0; i < height; i++) {
 			for (int j=0; j < width; j++) {
-				arr [newTexture.width / 2 - width / 2 + widthX + j + 
+				newTextureColors [newTexture.width / 2 - width / 2 + widthX + j + 
 					newTexture.width * (newTexture.height / 2 - height / 2 + i + heightY)] = 
-					newColor [j + i * width];
+					rotatedColors [j + i * width];
 			}
 		}
-		newTexture.SetPixels32(arr);
+		newTexture.SetPixels32(newTextureColors);
 		newTexture.Apply();
 
 		return newTexture;
@@ -553,12 +552,12 @@ public class ImageManager : MonoBehaviour {
 	/// came from, and pixels that map outside the image become transparent black. Corners are
 	/// clipped because the size stays the same.
 	/// </summary>
-	Color32[] rotateSquare(Color32[] arr, float phi, Texture2D originTexture) {
+	Color32[] rotateSquare(Color32[] sourceColors, float phi, Texture2D originTexture) {
 		int x, y, i, j;
 		double sn = Mathf.Sin(phi);
 		double cs = Mathf.Cos(phi);
 
-		Color32[] arr2 = originTexture.GetPixels32();
+		Color32[] rotatedColors = originTexture.GetPixels32();
 		int width = originTexture.width;
 		int height = originTexture.height;
 		int x0 = width / 2;
@@ -566,19 +565,19 @@ public class ImageManager : MonoBehaviour {
 
 		for(j = 0; j < height; j++) {
 			for(i = 0; i < width; i++) {
-				arr2[j * width + i] = new Color32(0, 0, 0, 0);
+				rotatedColors[j * width + i] = new Color32(0, 0, 0, 0);
 
 				// The double result is truncated toward zero by the int cast, so values between -1
 				// and 0 become 0 and stay in range.
 				x = (int)(cs * (i - x0) + sn * (j - y0) + x0);
 				y = (int)(-sn * (i - x0) + cs * (j - y0) + y0);
 				if((x > -1) && (x < width) && (y > -1) && (y < height)) {
-					arr2[j * width + i] = arr[y * width + x];
+					rotatedColors[j * width + i] = sourceColors[y * width + x];
 				}
 			}
 		}
 
-		return arr2;
+		return rotatedColors;
 	}
 
 		

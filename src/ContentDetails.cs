@@ -88,14 +88,14 @@ public class ContentDetails {
     public void Load(ES2Reader reader, int theTypeId, int theLevelNumber)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "cd_id" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { contentId = reader.Read<string>(tempString1); }
+        string tempTag = "cd_id" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { contentId = reader.Read<string>(tempTag); }
 
-        tempString1 = "cd_prblm" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { problemNumber = reader.Read<int>(tempString1); }
+        tempTag = "cd_prblm" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { problemNumber = reader.Read<int>(tempTag); }
 
-        tempString1 = "cd_spc" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isSpecial = reader.Read<bool>(tempString1); }
+        tempTag = "cd_spc" + theTypeId + "-" + theLevelNumber + "-" + problemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isSpecial = reader.Read<bool>(tempTag); }
 
         // Sub-objects are always recreated, so after Load none of them is null, whatever was
         // saved.
@@ -193,35 +193,35 @@ public class FullContentDetails
     public void Load(ES2Reader reader, int theTypeId, int theLevelNumber, int theProblemNumber)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "fcd_ansr" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answer = reader.Read<string>(tempString1); }
+        string tempTag = "fcd_ansr" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answer = reader.Read<string>(tempTag); }
 
-        tempString1 = "fcd_aurl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerUrl = reader.Read<string>(tempString1); }
+        tempTag = "fcd_aurl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerUrl = reader.Read<string>(tempTag); }
 
-        tempString1 = "fcd_adtl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerDetails = reader.Read<string>(tempString1); }
+        tempTag = "fcd_adtl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerDetails = reader.Read<string>(tempTag); }
 
-        tempString1 = "fcd_ahn1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerHints[0] = reader.Read<string>(tempString1); }
+        tempTag = "fcd_ahn1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerHints[0] = reader.Read<string>(tempTag); }
 
-        tempString1 = "fcd_ahn2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerHints[1] = reader.Read<string>(tempString1); }
+        tempTag = "fcd_ahn2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerHints[1] = reader.Read<string>(tempTag); }
 
-        tempString1 = "fcd_achs" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerChoices = reader.ReadList<string>(tempString1); }
+        tempTag = "fcd_achs" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerChoices = reader.ReadList<string>(tempTag); }
 
-        tempString1 = "fcd_pmax" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { pointsMax = reader.Read<int>(tempString1); }
+        tempTag = "fcd_pmax" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { pointsMax = reader.Read<int>(tempTag); }
 
-        tempString1 = "fcd_pmin" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { pointsMin = reader.Read<int>(tempString1); }
+        tempTag = "fcd_pmin" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { pointsMin = reader.Read<int>(tempTag); }
 
-        tempString1 = "fcd_psub" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { pointsPercentageSub = reader.Read<int>(tempString1); }
+        tempTag = "fcd_psub" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { pointsPercentageSub = reader.Read<int>(tempTag); }
 
-        tempString1 = "fcd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isLoaded = reader.Read<bool>(tempString1); }
+        tempTag = "fcd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isLoaded = reader.Read<bool>(tempTag); }
     }
 }
 
@@ -261,20 +261,20 @@ public class SpecialContentDetails
     public void Load(ES2Reader reader, int theTypeId, int theLevelNumber, int theProblemNumber)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "scd_hnt1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerHints[0] = reader.Read<string>(tempString1); }
+        string tempTag = "scd_hnt1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerHints[0] = reader.Read<string>(tempTag); }
 
-        tempString1 = "scd_hnt2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { answerHints[1] = reader.Read<string>(tempString1); }
+        tempTag = "scd_hnt2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { answerHints[1] = reader.Read<string>(tempTag); }
 
-        tempString1 = "scd_dmnd" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { userPoints = reader.Read<int>(tempString1); }
+        tempTag = "scd_dmnd" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { userPoints = reader.Read<int>(tempTag); }
 
-        tempString1 = "scd_answ" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { totalAnswered = reader.Read<int>(tempString1); }
+        tempTag = "scd_answ" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { totalAnswered = reader.Read<int>(tempTag); }
 
-        tempString1 = "scd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isLoaded = reader.Read<bool>(tempString1); }
+        tempTag = "scd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isLoaded = reader.Read<bool>(tempTag); }
     }
 }
 
@@ -321,29 +321,29 @@ public class AnswerContentDetails
     public void Load(ES2Reader reader, int theTypeId, int theLevelNumber, int theProblemNumber)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "acd_atmp" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { totalAttempt = reader.Read<int>(tempString1); }
+        string tempTag = "acd_atmp" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { totalAttempt = reader.Read<int>(tempTag); }
 
-        tempString1 = "acd_ttmc" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isTurnedToMultipleChoice = reader.Read<bool>(tempString1); }
+        tempTag = "acd_ttmc" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isTurnedToMultipleChoice = reader.Read<bool>(tempTag); }
 
-        tempString1 = "acd_dlcs" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { deletedChoices = reader.Read<string>(tempString1); }
+        tempTag = "acd_dlcs" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { deletedChoices = reader.Read<string>(tempTag); }
 
-        tempString1 = "acd_scre" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { score = reader.Read<int>(tempString1); }
+        tempTag = "acd_scre" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { score = reader.Read<int>(tempTag); }
 
-        tempString1 = "acd_hnt1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { hintUsed[0] = reader.Read<bool>(tempString1); }
+        tempTag = "acd_hnt1" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { hintUsed[0] = reader.Read<bool>(tempTag); }
 
-        tempString1 = "acd_hnt2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { hintUsed[1] = reader.Read<bool>(tempString1); }
+        tempTag = "acd_hnt2" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { hintUsed[1] = reader.Read<bool>(tempTag); }
 
-        tempString1 = "acd_srvr" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isSentToServer = reader.Read<bool>(tempString1); }
+        tempTag = "acd_srvr" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isSentToServer = reader.Read<bool>(tempTag); }
 
-        tempString1 = "acd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isLoaded = reader.Read<bool>(tempString1); }
+        tempTag = "acd_load" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isLoaded = reader.Read<bool>(tempTag); }
     }
 }
 
@@ -392,13 +392,13 @@ public class LiteContentDetails
     public void Load(ES2Reader reader, int theTypeId, int theLevelNumber, int theProblemNumber)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "lcd_qstn" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { question = reader.Read<string>(tempString1); }
+        string tempTag = "lcd_qstn" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { question = reader.Read<string>(tempTag); }
 
-        tempString1 = "lcd_qurl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { iconUrl = reader.Read<string>(tempString1); }
+        tempTag = "lcd_qurl" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { iconUrl = reader.Read<string>(tempTag); }
 
-        tempString1 = "lcd_ismc" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
-        if (ES2.Exists(fileExtCode + tempString1)) { isMultipleChoice = reader.Read<bool>(tempString1); }
+        tempTag = "lcd_ismc" + theTypeId + "-" + theLevelNumber + "-" + theProblemNumber;
+        if (ES2.Exists(fileExtCode + tempTag)) { isMultipleChoice = reader.Read<bool>(tempTag); }
     }
 }

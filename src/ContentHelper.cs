@@ -58,14 +58,14 @@ public class ContentHelper {
     public void Load(ES2Reader reader, int theTypeId)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "ch_lvl" + theTypeId + "-" + level;
-        if (ES2.Exists(fileExtCode + tempString1)) { level = reader.Read<int>(tempString1); }
+        string tempTag = "ch_lvl" + theTypeId + "-" + level;
+        if (ES2.Exists(fileExtCode + tempTag)) { level = reader.Read<int>(tempTag); }
 
-        tempString1 = "ch_prblm" + theTypeId + "-" + level;
-        if (ES2.Exists(fileExtCode + tempString1)) { totalProblems = reader.Read<int>(tempString1); }
+        tempTag = "ch_prblm" + theTypeId + "-" + level;
+        if (ES2.Exists(fileExtCode + tempTag)) { totalProblems = reader.Read<int>(tempTag); }
 
-        tempString1 = "ch_accsd" + theTypeId + "-" + level;
-        if (ES2.Exists(fileExtCode + tempString1)) { canBeAccessed = reader.Read<bool>(tempString1); }
+        tempTag = "ch_accsd" + theTypeId + "-" + level;
+        if (ES2.Exists(fileExtCode + tempTag)) { canBeAccessed = reader.Read<bool>(tempTag); }
 
         // If totalProblems was never saved it stays 0 and no questions are loaded.
         for (int i = 0; i < totalProblems; i++)
@@ -137,20 +137,20 @@ public class QuestionCategories
     public void Load(ES2Reader reader)
     {
         string fileExtCode = UserManager.instance.saveDataFile + "?tag=";
-        string tempString1 = "qc_typeid" + typeId;
-        if (ES2.Exists(fileExtCode + tempString1)) { typeId = reader.Read<int>(tempString1); }
+        string tempTag = "qc_typeid" + typeId;
+        if (ES2.Exists(fileExtCode + tempTag)) { typeId = reader.Read<int>(tempTag); }
 
-        tempString1 = "qc_name" + typeId;
-        if (ES2.Exists(fileExtCode + tempString1)) { name = reader.Read<string>(tempString1); }
+        tempTag = "qc_name" + typeId;
+        if (ES2.Exists(fileExtCode + tempTag)) { name = reader.Read<string>(tempTag); }
 
-        tempString1 = "qc_desc" + typeId;
-        if (ES2.Exists(fileExtCode + tempString1)) { desc = reader.Read<string>(tempString1); }
+        tempTag = "qc_desc" + typeId;
+        if (ES2.Exists(fileExtCode + tempTag)) { desc = reader.Read<string>(tempTag); }
 
-        tempString1 = "qc_spc" + typeId;
-        if (ES2.Exists(fileExtCode + tempString1)) { isSpecial = reader.Read<bool>(tempString1); }
+        tempTag = "qc_spc" + typeId;
+        if (ES2.Exists(fileExtCode + tempTag)) { isSpecial = reader.Read<bool>(tempTag); }
 
-        tempString1 = "qc_lvl" + typeId;
-        if (ES2.Exists(fileExtCode + tempString1)) { totalLevels = reader.Read<int>(tempString1); }
+        tempTag = "qc_lvl" + typeId;
+        if (ES2.Exists(fileExtCode + tempTag)) { totalLevels = reader.Read<int>(tempTag); }
 
         // Levels are rebuilt as 1 to totalLevels and added to contentList, which is not cleared
         // first.

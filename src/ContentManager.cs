@@ -957,7 +957,7 @@ public class ContentManager : MonoBehaviour
     {
 		if (theProfileData != null)
 		{
-			int tNumber						= 0;
+			int tCoins						= 0;
 			// This default name and the other defaults are what the account menu shows if the
 			// array has no records.
 			string tName					= "Rahasia";
@@ -973,8 +973,7 @@ public class ContentManager : MonoBehaviour
 				string tEmail				= MiscHelper.instance.GetStringFromDatabase(theProfileData[i++].Value);
 				string tImageUrl			= MiscHelper.instance.GetStringFromDatabase(theProfileData[i++].Value);
 				int tStatus					= (int)(float.Parse(theProfileData[i++].Value));
-				// tNumber is shown as the friend's coin text below.
-				tNumber						= (int)(float.Parse(theProfileData[i++].Value));
+				tCoins						= (int)(float.Parse(theProfileData[i++].Value));
 				int tTotalQuestion			= (int)(float.Parse(theProfileData[i++].Value));
 				tLevelNumber				= (int)(float.Parse(theProfileData[i++].Value));
 				int tTotalAnswer			= (int)(float.Parse(theProfileData[i++].Value));
@@ -987,7 +986,7 @@ public class ContentManager : MonoBehaviour
 																tEmail,
 																tImageUrl,
 																tStatus,
-																tNumber,
+																tCoins,
 																tTotalQuestion,
 																tLevelNumber,
 																tTotalAnswer,
@@ -1003,7 +1002,7 @@ public class ContentManager : MonoBehaviour
 			
 			if (AccountMenuManager.instance != null)
 			{
-				MiscHelper.instance.ChangeText(AccountMenuManager.instance.textCoin, MiscHelper.instance.FormatDisplayValue(tNumber));
+				MiscHelper.instance.ChangeText(AccountMenuManager.instance.textCoin, MiscHelper.instance.FormatDisplayValue(tCoins));
 				MiscHelper.instance.ChangeText(AccountMenuManager.instance.textProfileName, tName);
 				AccountMenuManager.instance.textReferralCode.gameObject.SetActive(true);
 				MiscHelper.instance.ChangeText(AccountMenuManager.instance.textReferralCode, "[b]Kode Referral: " + tReferralCode + "[/b]");
@@ -1036,9 +1035,9 @@ public class ContentManager : MonoBehaviour
 				for (int i = 0; i < problemListArray.Count; i++)
 				{
 		        	string tempQId 			= MiscHelper.instance.GetStringFromDatabase(problemListArray[i++].Value);
-					string tempABC			= MiscHelper.instance.GetStringFromDatabase(problemListArray[i++].Value);
-                    string tempPhotoUrl		= MiscHelper.instance.GetStringFromDatabase(problemListArray[i++].Value);
-				    int tempDA				= int.Parse(problemListArray[i].Value);
+					string tempIconUrl			= MiscHelper.instance.GetStringFromDatabase(problemListArray[i++].Value);
+                    string tempQuestion		= MiscHelper.instance.GetStringFromDatabase(problemListArray[i++].Value);
+				    int tempIsMultipleChoice	= int.Parse(problemListArray[i].Value);
 
 					ContentDetails tempContentDetail 
 							= tempContentHelper.contentDetails.Find(x => x.problemNumber == tempProblemNumberIterator);
@@ -1061,17 +1060,17 @@ public class ContentManager : MonoBehaviour
 					// a bool (1 = true).
 					if (tempContentDetail.liteDetails == null || (tempContentDetail.liteDetails != null && !tempContentDetail.liteDetails.isLoaded))
 					{
-						LiteContentDetails theEssentialDetails 		= new LiteContentDetails(tempPhotoUrl,
-														tempABC,
-														tempDA);
+						LiteContentDetails theEssentialDetails 		= new LiteContentDetails(tempQuestion,
+														tempIconUrl,
+														tempIsMultipleChoice);
 						tempContentDetail.AddLiteDetails(theEssentialDetails);
 					}
 					else
 					{
 						tempContentDetail.UpdateLiteDetails(
-									tempABC,
-									tempPhotoUrl, 
-									tempDA == 1
+									tempIconUrl,
+									tempQuestion, 
+									tempIsMultipleChoice == 1
 									);
 					}
 
@@ -1093,8 +1092,7 @@ public class ContentManager : MonoBehaviour
 		{
 			return null;
 		}
-		ContentHelper tempContentHelper = theCategory.contentList.Find(x => x.level == theLevelNumber);
-		return tempContentHelper;
+		return theCategory.contentList.Find(x => x.level == theLevelNumber);
 	}
 
 	/// <summary>
@@ -1110,9 +1108,7 @@ public class ContentManager : MonoBehaviour
 			if (tempContentHelper != null)
 			{
 				Debug.Log("tempContentHelper : " + tempContentHelper.contentDetails.Count);
-				ContentDetails tempContentDetail 
-						= tempContentHelper.contentDetails.Find(x => x.problemNumber == theProblemNumber);
-				return tempContentDetail;
+				return tempContentHelper.contentDetails.Find(x => x.problemNumber == theProblemNumber);
 			}
 		}
 
@@ -1128,7 +1124,7 @@ public class ContentManager : MonoBehaviour
 	{
 		// The matching entry is taken before the list is cleared, because Clear would otherwise
 		// drop it.
-		HeaderBannerContent tempMe 		= redeemersHelper.Find(x => string.Compare(x.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
+		HeaderBannerContent tempNativeAd 		= redeemersHelper.Find(x => string.Compare(x.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
 
 		redeemersHelper.Clear();
         
@@ -1175,9 +1171,9 @@ public class ContentManager : MonoBehaviour
 			}
 		}
 
-		if (tempMe != null)
+		if (tempNativeAd != null)
 		{
-			redeemersHelper.Insert(0, tempMe);
+			redeemersHelper.Insert(0, tempNativeAd);
 		}
 	}
 }

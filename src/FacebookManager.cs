@@ -194,8 +194,8 @@ public class FacebookManager : MonoBehaviour
                 {
                     data = data.Replace("\t", string.Empty);
                 }
-                JSONNode data1 = JSON.Parse(data);
-                if(string.Compare(data1["cancelled"].Value, "true") != 0)
+                JSONNode parsedData = JSON.Parse(data);
+                if(string.Compare(parsedData["cancelled"].Value, "true") != 0)
                 {
                     FeedShareToFacebook();
                 }
@@ -313,16 +313,16 @@ public class FacebookManager : MonoBehaviour
             {
                 data = data.Replace("\t", string.Empty);
             }
-            JSONNode data1 = JSON.Parse(data);
-            if (data1["data"].AsArray != null)
+            JSONNode parsedData = JSON.Parse(data);
+            if (parsedData["data"].AsArray != null)
             {
-                JSONArray data2 = data1["data"].AsArray;
+                JSONArray scoreList = parsedData["data"].AsArray;
 
-                for (int i = 0; i < data2.Count; i++)
+                for (int i = 0; i < scoreList.Count; i++)
                 {
-                    string id = data2[i]["user"]["id"].Value;
-                    string name = data2[i]["user"]["name"].Value;
-                    string score = data2[i]["score"].Value;
+                    string id = scoreList[i]["user"]["id"].Value;
+                    string name = scoreList[i]["user"]["name"].Value;
+                    string score = scoreList[i]["score"].Value;
                 }
             }
         }
@@ -345,12 +345,12 @@ public class FacebookManager : MonoBehaviour
             {
                 data = data.Replace("\t", string.Empty);
             }
-            JSONNode data1 = JSON.Parse(data);
-            string name = data1["name"].Value;
-            string email = data1["email"].Value;
-            string birthday = data1["birthday"].Value;
-            string gender = data1["gender"].Value;
-            string picture = data1["picture"]["data"]["url"].Value;
+            JSONNode parsedData = JSON.Parse(data);
+            string name = parsedData["name"].Value;
+            string email = parsedData["email"].Value;
+            string birthday = parsedData["birthday"].Value;
+            string gender = parsedData["gender"].Value;
+            string picture = parsedData["picture"]["data"]["url"].Value;
 
             UserManager.instance.UpdateFbProfile(name, email, birthday, gender, picture);
         }
@@ -383,18 +383,18 @@ public class FacebookManager : MonoBehaviour
             {
                 data = data.Replace("\t", string.Empty);
             }
-            JSONNode data1 = JSON.Parse(data);
-            if (data1["friends"] != null)
+            JSONNode parsedData = JSON.Parse(data);
+            if (parsedData["friends"] != null)
             {
-                if(data1["friends"]["data"].AsArray != null)
+                if(parsedData["friends"]["data"].AsArray != null)
                 {
-                    JSONArray data2 = data1["friends"]["data"].AsArray;
+                    JSONArray friendList = parsedData["friends"]["data"].AsArray;
 
-                    for (int i = 0; i < data2.Count; i++)
+                    for (int i = 0; i < friendList.Count; i++)
                     {
-                        string id = data2[i]["id"].Value;
-                        string name = data2[i]["name"].Value;
-                        string url = data2[i]["picture"]["data"]["url"].Value;
+                        string id = friendList[i]["id"].Value;
+                        string name = friendList[i]["name"].Value;
+                        string url = friendList[i]["picture"]["data"]["url"].Value;
                         Debug.Log("temp id : " + id + ", name : " + name + ", url : " + url);
                     }
                 }
@@ -443,13 +443,13 @@ public class FacebookManager : MonoBehaviour
         Texture2D facebookTexture = null;
         do
         {
-            WWW test = new WWW(imageUrl);
-            yield return test;
+            WWW imageRequest = new WWW(imageUrl);
+            yield return imageRequest;
             
-            if (string.IsNullOrEmpty(test.error))
+            if (string.IsNullOrEmpty(imageRequest.error))
             {
                 // store the retrieved texture.
-                facebookTexture = test.texture;
+                facebookTexture = imageRequest.texture;
                 Debug.Log("--- texture : " + facebookTexture);
                 tex.mainTexture = facebookTexture ;
             }
@@ -467,12 +467,12 @@ public class FacebookManager : MonoBehaviour
         Texture2D facebookTexture = null;
         do
         {
-            WWW test = new WWW(imageUrl);
-            yield return test;
-            if (string.IsNullOrEmpty(test.error))
+            WWW imageRequest = new WWW(imageUrl);
+            yield return imageRequest;
+            if (string.IsNullOrEmpty(imageRequest.error))
             {
                 // store the retrieved texture.
-                facebookTexture = test.texture;
+                facebookTexture = imageRequest.texture;
                 texture[num].mainTexture = facebookTexture;
             }
             else

@@ -335,14 +335,14 @@ public class ServerManager : MonoBehaviour {
 	}
 
 	void UpdateActiveQuestion (JSONNode theNode, bool isAnswered) {
-		int[] t = new int[11];
-		for(int i = 0; i < t.Length; i++) {
-			t[i] = theNode["total_answer" + (i > 0 ? i.ToString() : string.Empty)].AsInt;
+		int[] tempTotals = new int[11];
+		for(int i = 0; i < tempTotals.Length; i++) {
+			tempTotals[i] = theNode["total_answer" + (i > 0 ? i.ToString() : string.Empty)].AsInt;
 		}
 		if(isAnswered) {
-			ContentManager.instance.UpdateActiveQuestionAnswer(theNode["question"].AsArray, theNode["answers"].AsArray, t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[10]);
+			ContentManager.instance.UpdateActiveQuestionAnswer(theNode["question"].AsArray, theNode["answers"].AsArray, tempTotals[0], tempTotals[1], tempTotals[2], tempTotals[3], tempTotals[4], tempTotals[5], tempTotals[6], tempTotals[7], tempTotals[8], tempTotals[9], tempTotals[10]);
 		} else {
-			ContentManager.instance.UpdateActiveQuestion(theNode["question"].AsArray, theNode["answers"].AsArray, t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[10]);
+			ContentManager.instance.UpdateActiveQuestion(theNode["question"].AsArray, theNode["answers"].AsArray, tempTotals[0], tempTotals[1], tempTotals[2], tempTotals[3], tempTotals[4], tempTotals[5], tempTotals[6], tempTotals[7], tempTotals[8], tempTotals[9], tempTotals[10]);
 		}
 	}
 	#endregion

@@ -147,13 +147,13 @@ public class UserManager : MonoBehaviour {
 		// Parses "month/day/year", so "12/14/1969" gives year 1969, month 12, day 14; any parse
 		// failure leaves birthday at DateTime's default value.
 		try{
-			int indexMonth = theBirthday.IndexOf("/");
-			string month = theBirthday.Substring(0,indexMonth);
-			theBirthday = theBirthday.Substring(indexMonth+1,theBirthday.Length-indexMonth-1);
+			int indexSlash = theBirthday.IndexOf("/");
+			string month = theBirthday.Substring(0,indexSlash);
+			theBirthday = theBirthday.Substring(indexSlash+1,theBirthday.Length-indexSlash-1);
 
-			indexMonth = theBirthday.IndexOf("/");
-			string day = theBirthday.Substring(0,indexMonth);
-			theBirthday = theBirthday.Substring(indexMonth+1,theBirthday.Length-indexMonth-1);
+			indexSlash = theBirthday.IndexOf("/");
+			string day = theBirthday.Substring(0,indexSlash);
+			theBirthday = theBirthday.Substring(indexSlash+1,theBirthday.Length-indexSlash-1);
 			string year = theBirthday;
 
 			birthday = new DateTime(int.Parse(year),int.Parse(month),int.Parse(day));
@@ -161,8 +161,7 @@ public class UserManager : MonoBehaviour {
 
 		}
 
-		string dateString = MiscHelper.instance.ConvertDateTimeToServerFormatString(birthday);
-		birthdayString = dateString;
+		birthdayString = MiscHelper.instance.ConvertDateTimeToServerFormatString(birthday);
 
 		instance.UpdateAll();
 

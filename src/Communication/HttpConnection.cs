@@ -10,13 +10,13 @@ namespace Communication
 
         public WWW www;
 
-        public bool flag;
+        public bool isFinished;
         WWWForm postdata;
 
         public void getRequest(string actionType, string encryptedData, List<string> extraFieldData, ref string errMsg)
         {
             Debug.Log("request : " + actionType);
-            flag = false;
+            isFinished = false;
 
             if (string.IsNullOrEmpty(actionType))
             {
@@ -67,7 +67,7 @@ namespace Communication
 
         public void getRequest2(string url)
         {
-            flag = false;
+            isFinished = false;
 
             try
             {
@@ -111,7 +111,7 @@ namespace Communication
 
         public bool isFinish()
         {
-            return flag;
+            return isFinished;
         }
 
         public string getHttpContent()
@@ -131,7 +131,7 @@ namespace Communication
             yield return www;
             // Show results as text
             Debug.Log("www.text : " + www.text);
-            flag = true;
+            isFinished = true;
         }
     }
 }

@@ -143,10 +143,10 @@ public class AccountMenuManager : MonoBehaviour {
 
         // Colours cycle through colorAchievementTop. With 3 colours, items get 0, 1, 2, 0 and so
         // on. colorAchievementBottom must be at least as long as colorAchievementTop.
-        int iterType = ContentManager.instance.achievementList.Count;
-        if (iterType > 0) {
+        int achievementCount = ContentManager.instance.achievementList.Count;
+        if (achievementCount > 0) {
             int colorIndex = 0;
-            for (int i = 0; i < iterType; i++) {
+            for (int i = 0; i < achievementCount; i++) {
                 GameObject go = MenuManager.instance.CreateNewObject(prefabAchievementItemSet, tableAchievementMenu.transform);
                 if (go != null) {
                     AchievementItem ai = go.GetComponent<AchievementItem>();
@@ -225,9 +225,7 @@ public class AccountMenuManager : MonoBehaviour {
                 MiscHelper.instance.ChangeText (mqi.textTitle, ContentManager.instance.personalQuestionList[i].title);
                 MiscHelper.instance.ChangeText (mqi.textName, ContentManager.instance.personalQuestionList[i].datePosted);
                 
-                string replyText = string.Empty;
-                int replyN = ContentManager.instance.personalQuestionList[i].numReplies;
-                replyText = replyN + " Jawaban";
+                string replyText = ContentManager.instance.personalQuestionList[i].numReplies + " Jawaban";
                 
                 MiscHelper.instance.ChangeText (mqi.textReply, replyText);
                 

@@ -11,7 +11,7 @@ public class AccountQuestionManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        bool isMaximized = string.Compare(AccountMenuManager.instance.viewedUserId, UserManager.instance.userId) == 0;
+        bool isViewingPersonalId = string.Compare(AccountMenuManager.instance.viewedUserId, UserManager.instance.userId) == 0;
 	}
 	
 	// Update is called once per frame

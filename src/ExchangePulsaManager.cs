@@ -57,8 +57,8 @@ public class ExchangePulsaManager : MonoBehaviour {
 
 	public void UpdateExchangeTextBox(){
 
-		string normalText = "KLIK DISINI \n untuk memasukkan ";
-		string normalText2 = " pulsa ke nomor ponsel anda";
+		string firstText = "KLIK DISINI \n untuk memasukkan ";
+		string lastText = " pulsa ke nomor ponsel anda";
 
 		// Picks the largest tier the points reach: 100000, 50000, 25000 or 10000; for example
 		// 30000 points gives 25000, and below 10000 gives 0, which blocks the exchange.
@@ -75,10 +75,10 @@ public class ExchangePulsaManager : MonoBehaviour {
 		}
 
 		if(exchangeAmount>0){
-			MiscHelper.instance.ChangeText(textExchangePulsa,normalText+
-			                               MiscHelper.instance.FormatDisplayValue(exchangeAmount)+normalText2);
+			MiscHelper.instance.ChangeText(textExchangePulsa,firstText+
+			                               MiscHelper.instance.FormatDisplayValue(exchangeAmount)+lastText);
 		}else{
-			MiscHelper.instance.ChangeText(textExchangePulsa,normalText+normalText2);
+			MiscHelper.instance.ChangeText(textExchangePulsa,firstText+lastText);
 		}
 
 	}

@@ -79,8 +79,8 @@ public class GlobalManager : MonoBehaviour {
 	}
 
 	void DisplayLoadingScreen () {
-		bool theBool = LoadingScreenIsDisplayed ();
-		MenuManager.instance.goLoadingScreen.SetActive(theBool);
+		bool isDisplayed = LoadingScreenIsDisplayed ();
+		MenuManager.instance.goLoadingScreen.SetActive(isDisplayed);
 	}
 
 	void GetInput() {
@@ -204,8 +204,6 @@ public class GlobalManager : MonoBehaviour {
 
 	public string ReturnMacAddress()
 	{
-		string macAddress = string.Empty;
-
-		return macAddress;
+		return string.Empty;
 	}
 }

@@ -335,8 +335,8 @@ public class HomeManager : MonoBehaviour {
         }
 
         // create page
-        GameObject tempObject2 = MenuManager.instance.CreateNewObject(prefabMainMenuPage, tableMainMenu.transform);
-        listActiveMainObject.Add(tempObject2);
+        GameObject tempPageObject = MenuManager.instance.CreateNewObject(prefabMainMenuPage, tableMainMenu.transform);
+        listActiveMainObject.Add(tempPageObject);
 
         // Scroll position and clip offset are both reset to y 0 so the rebuilt list starts at the
         // top.
@@ -470,19 +470,19 @@ public class HomeManager : MonoBehaviour {
             }
             
             // coming soon
-            GameObject tempSubMenu2 = MenuManager.instance.CreateNewObject(prefabSubMenu, tableSubMenu.transform);
-            listActiveSubObject.Add(tempSubMenu2);
-            SubMenuItemHelper tempHelper2 = tempSubMenu2.GetComponent<SubMenuItemHelper>();
+            GameObject tempComingSoonMenu = MenuManager.instance.CreateNewObject(prefabSubMenu, tableSubMenu.transform);
+            listActiveSubObject.Add(tempComingSoonMenu);
+            SubMenuItemHelper tempComingSoonHelper = tempComingSoonMenu.GetComponent<SubMenuItemHelper>();
 
-            if(tempHelper2 != null)
+            if(tempComingSoonHelper != null)
             {
                 // The Coming Soon row has level and typeId 0.
-                tempHelper2.levelNumber = 0;
-                tempHelper2.typeId = 0;
+                tempComingSoonHelper.levelNumber = 0;
+                tempComingSoonHelper.typeId = 0;
 
-                MiscHelper.instance.ChangeText(tempHelper2.textTitle, "Coming Soon");
-                MiscHelper.instance.ChangeText(tempHelper2.textScore, string.Empty);
-                MiscHelper.instance.ChangeText(tempHelper2.textTotalQuestions, string.Empty);
+                MiscHelper.instance.ChangeText(tempComingSoonHelper.textTitle, "Coming Soon");
+                MiscHelper.instance.ChangeText(tempComingSoonHelper.textScore, string.Empty);
+                MiscHelper.instance.ChangeText(tempComingSoonHelper.textTotalQuestions, string.Empty);
             }
 
             StartCoroutine(RepositionSubMenu());
@@ -649,17 +649,17 @@ public class HomeManager : MonoBehaviour {
                 {
                     tempObject = MenuManager.instance.CreateNewObject(prefabQuestionMenuReplies, tableQuestionMenu.transform);
                     listActiveQuestionObject.Add(tempObject);
-                    QuestionDetailsReplyItem tempQualHelper = tempObject.GetComponent<QuestionDetailsReplyItem>();
+                    QuestionDetailsReplyItem tempReplyItem = tempObject.GetComponent<QuestionDetailsReplyItem>();
 
-                    if(tempQualHelper != null)
+                    if(tempReplyItem != null)
                     {
-                        MiscHelper.instance.ChangeText(tempQualHelper.textBody, ContentManager.instance.activeQuestion.answers[i]);
-                        tempQualHelper.spriteSelected.gameObject.SetActive(false);
+                        MiscHelper.instance.ChangeText(tempReplyItem.textBody, ContentManager.instance.activeQuestion.answers[i]);
+                        tempReplyItem.spriteSelected.gameObject.SetActive(false);
                         // answerNum starts at 1, so choice n sits at listAnswerItems[n - 1].
-                        tempQualHelper.answerNum = i + 1;
+                        tempReplyItem.answerNum = i + 1;
 
                     }
-                    listAnswerItems.Add(tempQualHelper);
+                    listAnswerItems.Add(tempReplyItem);
                 }
 
                 // we also add the submit button
@@ -755,16 +755,16 @@ public class HomeManager : MonoBehaviour {
                 {
                     tempObject = MenuManager.instance.CreateNewObject(prefabQuestionMenuReplies, tableQuestionMenu.transform);
                     listActiveQuestionObject.Add(tempObject);
-                    QuestionDetailsReplyItem tempQualHelper = tempObject.GetComponent<QuestionDetailsReplyItem>();
+                    QuestionDetailsReplyItem tempReplyItem = tempObject.GetComponent<QuestionDetailsReplyItem>();
 
-                    if(tempQualHelper != null)
+                    if(tempReplyItem != null)
                     {
-                        MiscHelper.instance.ChangeText(tempQualHelper.textBody, ContentManager.instance.activeQuestion.answers[i]);
-                        tempQualHelper.spriteSelected.gameObject.SetActive(false);
-                        tempQualHelper.answerNum = i + 1;
+                        MiscHelper.instance.ChangeText(tempReplyItem.textBody, ContentManager.instance.activeQuestion.answers[i]);
+                        tempReplyItem.spriteSelected.gameObject.SetActive(false);
+                        tempReplyItem.answerNum = i + 1;
 
                     }
-                    listAnswerItems.Add(tempQualHelper);
+                    listAnswerItems.Add(tempReplyItem);
                 }
 
                 // we also add the submit button

@@ -138,10 +138,10 @@ public class PopUpManager : MonoBehaviour
 		case "access":
 			// Unlocking depends on activeType and activeLevelNumber still pointing at the level
 			// that was clicked; if the category or helper isn't found, no coins are taken.
-			QuestionCategories theData = ContentManager.instance.categoryList.Find(x => x.typeId == ContentManager.instance.activeType);
-			if(theData != null)
+			QuestionCategories theCategory = ContentManager.instance.categoryList.Find(x => x.typeId == ContentManager.instance.activeType);
+			if(theCategory != null)
 			{
-				ContentHelper theHelper = ContentManager.instance.GetContentHelper(theData, ContentManager.instance.activeLevelNumber);
+				ContentHelper theHelper = ContentManager.instance.GetContentHelper(theCategory, ContentManager.instance.activeLevelNumber);
 				if(theHelper != null)
 				{
 					theHelper.canBeAccessed = true;

@@ -139,7 +139,7 @@ public class ProfileMenuManager : MonoBehaviour
         // Old rows are destroyed first so repeated calls don't stack duplicate rows.
         RemoveActiveFreebiesGameObject();
 
-        int loopMax = ContentManager.instance.freebiesList.Count;
+        int offerCount = ContentManager.instance.freebiesList.Count;
 
         FreebiesContent content = ContentManager.instance.freebiesList.Find(x => x.type == FREEBIES_TYPE.FT_WATCH_AD);
         if (content != null)
@@ -147,61 +147,61 @@ public class ProfileMenuManager : MonoBehaviour
             MiscHelper.instance.ChangeText(textWatchAdName, content.contentName);
             MiscHelper.instance.ChangeText(textWatchAdAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content.amount));
             // The watch-ad entry is excluded from the count of grid offers.
-            loopMax -= 1;
+            offerCount -= 1;
         }
         
         // Rounds up to whole rows of two, e.g. 5 offers give 3 rows. With an odd count the last
         // row has no right-hand offer, and its right cell is hidden.
-        int loopTotal = (loopMax + 1) / 2;
+        int rowCount = (offerCount + 1) / 2;
 
-        if (loopTotal > 0)
+        if (rowCount > 0)
         {
             int indexColor = 0;
             int contentIndex = 0;
 
-            for (int count = 0; count < loopTotal; count++)
+            for (int count = 0; count < rowCount; count++)
             {
                 GameObject newObject = MenuManager.instance.CreateNewObject(prefabFreebiesItemSet, tableFreebiesMenu.transform);
                 if (newObject != null)
                 {
-                    FreebiesContent content01 = ContentManager.instance.freebiesList[contentIndex++];
+                    FreebiesContent contentLeft = ContentManager.instance.freebiesList[contentIndex++];
                     // Watch-ad entries are skipped wherever they sit in the list, so contentIndex
                     // can run ahead of count * 2.
-                    while (content01.type == FREEBIES_TYPE.FT_WATCH_AD)
+                    while (contentLeft.type == FREEBIES_TYPE.FT_WATCH_AD)
                     {
-                        content01 = ContentManager.instance.freebiesList[contentIndex++];
+                        contentLeft = ContentManager.instance.freebiesList[contentIndex++];
                     }
-                    FreebiesContent content02 = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
-                    while (content02 != null && content02.type == FREEBIES_TYPE.FT_WATCH_AD)
+                    FreebiesContent contentRight = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
+                    while (contentRight != null && contentRight.type == FREEBIES_TYPE.FT_WATCH_AD)
                     {
-                        content02 = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
+                        contentRight = contentIndex < ContentManager.instance.freebiesList.Count ? ContentManager.instance.freebiesList[contentIndex++] : null;
                     }
 
                     FreebiesManager theFreebies = newObject.GetComponent<FreebiesManager>();
                     if (theFreebies != null)
                     {
-                        theFreebies.accountNameLeft = content01.accountName;
-                        theFreebies.typeLeft = content01.type;
-                        theFreebies.idLeft = content01.id;
+                        theFreebies.accountNameLeft = contentLeft.accountName;
+                        theFreebies.typeLeft = contentLeft.type;
+                        theFreebies.idLeft = contentLeft.id;
 
-                        theFreebies.spriteRightTop.gameObject.SetActive(content02 != null);
-                        theFreebies.spriteRightBottom.gameObject.SetActive(content02 != null);
-                        theFreebies.textRightTop.gameObject.SetActive(content02 != null);
-                        theFreebies.textRightAmount.gameObject.SetActive(content02 != null);
-                        if (content02 != null)
+                        theFreebies.spriteRightTop.gameObject.SetActive(contentRight != null);
+                        theFreebies.spriteRightBottom.gameObject.SetActive(contentRight != null);
+                        theFreebies.textRightTop.gameObject.SetActive(contentRight != null);
+                        theFreebies.textRightAmount.gameObject.SetActive(contentRight != null);
+                        if (contentRight != null)
                         {
-                            theFreebies.accountNameRight = content02.accountName;
-                            theFreebies.typeRight = content02.type;
-                            theFreebies.idRight = content02.id;
+                            theFreebies.accountNameRight = contentRight.accountName;
+                            theFreebies.typeRight = contentRight.type;
+                            theFreebies.idRight = contentRight.id;
                         }
 
-                        MiscHelper.instance.ChangeText(theFreebies.textLeftTop, content01.contentName);
-                        MiscHelper.instance.ChangeText(theFreebies.textLeftAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content01.amount));
+                        MiscHelper.instance.ChangeText(theFreebies.textLeftTop, contentLeft.contentName);
+                        MiscHelper.instance.ChangeText(theFreebies.textLeftAmount, "+ " + MiscHelper.instance.FormatDisplayValue(contentLeft.amount));
 
-                        if (content02 != null)
+                        if (contentRight != null)
                         {
-                            MiscHelper.instance.ChangeText(theFreebies.textRightTop, content02.contentName);
-                            MiscHelper.instance.ChangeText(theFreebies.textRightAmount, "+ " + MiscHelper.instance.FormatDisplayValue(content02.amount));
+                            MiscHelper.instance.ChangeText(theFreebies.textRightTop, contentRight.contentName);
+                            MiscHelper.instance.ChangeText(theFreebies.textRightAmount, "+ " + MiscHelper.instance.FormatDisplayValue(contentRight.amount));
                         }
 
                         MiscHelper.instance.ChangeColor(theFreebies.spriteLeftTop, colorFreebiesTop[indexColor]);
@@ -260,13 +260,13 @@ public class ProfileMenuManager : MonoBehaviour
 
                 // Masks the last four digits of the phone, e.g. "081234567890" shows as
                 // "08123456****". Numbers of four characters or fewer are shown unmasked.
-                string theValue = content.phone;
-                if (theValue.Length > 4)
+                string thePhone = content.phone;
+                if (thePhone.Length > 4)
                 {
-                    theValue = theValue.Substring(0, theValue.Length - 4) + "****";
+                    thePhone = thePhone.Substring(0, thePhone.Length - 4) + "****";
                 }
 
-                MiscHelper.instance.ChangeText(theItem.textAction, theValue);
+                MiscHelper.instance.ChangeText(theItem.textAction, thePhone);
                 MiscHelper.instance.ChangeText(theItem.textSponsored, content.date);
 
                 MiscHelper.instance.ChangeText(theItem.textTitle, content.amount);

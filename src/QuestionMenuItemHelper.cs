@@ -29,16 +29,16 @@ public class QuestionMenuItemHelper : MonoBehaviour {
 
         // Find returns null for an unknown typeId, and the lines below read isSpecial from it, so
         // the category must already be in categoryList.
-        QuestionCategories tempCategories = ContentManager.instance.categoryList.Find(x => x.typeId == typeId);
+        QuestionCategories tempCategory = ContentManager.instance.categoryList.Find(x => x.typeId == typeId);
 
         // Active type, level and problem are set before any server request, so the response
         // handler sees which question it belongs to.
         ContentManager.instance.activeType = typeId;
         ContentManager.instance.activeLevelNumber = levelNumber;
         ContentManager.instance.activeProblemNumber = problemNumber;
-        ContentManager.instance.activeTypeIsSpecial = tempCategories.isSpecial;
+        ContentManager.instance.activeTypeIsSpecial = tempCategory.isSpecial;
 
-        if (tempCategories.isSpecial)
+        if (tempCategory.isSpecial)
         {
             // Special categories use specialDetails instead of fullDetails; an unloaded object is
             // cleared to null before the request.

@@ -9,8 +9,8 @@ public class ScoreWrapContent : UIWrapContent
     {
         // Rows sit at negative y, so y / itemSize gives a slot that is negated into a one-based
         // index.
-        int round = Mathf.RoundToInt(item.localPosition.y / itemSize) - 1;
-        int realIndex = -round;
+        int slot = Mathf.RoundToInt(item.localPosition.y / itemSize) - 1;
+        int realIndex = -slot;
 
         // Falls back to 3 slots when the list is empty so the modulo never divides by zero.
         int totalSlot = 3;

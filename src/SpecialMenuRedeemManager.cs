@@ -104,8 +104,8 @@ public class SpecialMenuRedeemManager : MonoBehaviour {
 		}
 	}
 	
-	void RedeemNow(string theValue) {
-		ServerManager.instance.DBUserRedeem(UserManager.instance.userId, theValue);
+	void RedeemNow(string thePhone) {
+		ServerManager.instance.DBUserRedeem(UserManager.instance.userId, thePhone);
 	}
 
 

@@ -45,18 +45,18 @@ public class SpecialMenuWinnersManager : MonoBehaviour {
             return;
         }
 
-        HeaderBannerContent currworldRankerContent = ContentManager.instance.redeemersHelper[index];
-        theItem.headerBannerContent = currworldRankerContent;
+        HeaderBannerContent currWinnerContent = ContentManager.instance.redeemersHelper[index];
+        theItem.headerBannerContent = currWinnerContent;
 
-        MiscHelper.instance.ChangeText(theItem.textTitle, currworldRankerContent.title);
-        MiscHelper.instance.ChangeText(theItem.textBody, currworldRankerContent.body);
-        MiscHelper.instance.ChangeText(theItem.textAction, currworldRankerContent.actionName);
+        MiscHelper.instance.ChangeText(theItem.textTitle, currWinnerContent.title);
+        MiscHelper.instance.ChangeText(theItem.textBody, currWinnerContent.body);
+        MiscHelper.instance.ChangeText(theItem.textAction, currWinnerContent.actionName);
         // The shown rank is one-based, so index 0 displays "1".
         MiscHelper.instance.ChangeText(theItem.textNumber, (index + 1).ToString());
 
         // The sponsored tag shows only when the entry's webUrl equals the native ad's indication
         // link, and that case also reports an impression.
-        theItem.textSponsored.gameObject.SetActive(string.Compare(currworldRankerContent.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
+        theItem.textSponsored.gameObject.SetActive(string.Compare(currWinnerContent.webUrl, FBAudienceNetwork.instance.linkNativeIndication) == 0);
         if(theItem.textSponsored.gameObject.activeSelf) {
             FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal();
         }
@@ -69,10 +69,10 @@ public class SpecialMenuWinnersManager : MonoBehaviour {
 
         // Without a logo URL the texture is cleared so a recycled row does not keep the previous
         // entry's logo.
-        if(!string.IsNullOrEmpty(currworldRankerContent.logoImageUrl)) {
+        if(!string.IsNullOrEmpty(currWinnerContent.logoImageUrl)) {
             theItem.logoCoroutine = 
                 StartCoroutine(ImageManager.instance.LoadAndCacheImage(
-                    currworldRankerContent.logoImageUrl,
+                    currWinnerContent.logoImageUrl,
                     theItem.textureLogo,
                     string.Empty,
                     0,

@@ -45,10 +45,10 @@ public class SpecialMenuWinnersWrapContent : UIWrapContent {
         if (ContentManager.instance != null && 
             ContentManager.instance.redeemersHelper != null && 
             ContentManager.instance.redeemersHelper.Count > 0) {
-            SpecialMenuWinnersItem currObject = item.GetComponent<SpecialMenuWinnersItem> ();
-            if (currObject != null) {
+            SpecialMenuWinnersItem currItem = item.GetComponent<SpecialMenuWinnersItem> ();
+            if (currItem != null) {
                 // The manager takes a zero-based index, hence the minus one.
-                SpecialMenuWinnersManager.instance.UpdateItem (currObject, adjRealIndex-1);
+                SpecialMenuWinnersManager.instance.UpdateItem (currItem, adjRealIndex-1);
             }
         }
         

@@ -69,15 +69,11 @@ public class SpinWheel : MonoBehaviour {
 
 		prize [realArrayNum] = (int)val;
 
-		float num = GetThePrize (realArrayNum);
-
-		MiscHelper.instance.ChangeText (textPrize [realArrayNum], num.ToString ());
+		MiscHelper.instance.ChangeText (textPrize [realArrayNum], GetThePrize (realArrayNum).ToString ());
 	}
 
 	float GetThePrize (int arrayNum) {
-		float num = prize [arrayNum];
-
-		return num;
+		return prize [arrayNum];
 	}
 
 	/// <summary>
@@ -85,13 +81,13 @@ public class SpinWheel : MonoBehaviour {
 	/// wrap only works for inputs below Length * 2 - 3.
 	/// </summary>
 	int GetRealArrayNum (int arrayNum) {
-		int num = arrayNum + 3; 
+		int realArrayNum = arrayNum + 3; 
 
-		if (num >= textPrize.Length) {
-			num -= textPrize.Length;
+		if (realArrayNum >= textPrize.Length) {
+			realArrayNum -= textPrize.Length;
 		}
 
-		return num;
+		return realArrayNum;
 	}
 
 	void Update () {
